@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI; 
 
-public enum PGManagerSnakeState { Init, Move, FinishedMove, Wait, GameOver};
+public enum PGManagerSnakeState { Init, Idle = Init, Move, FinishedMove, Wait, GameOver};
 //! \class Spinner
 public class Spinner : MonoBehaviour
 {

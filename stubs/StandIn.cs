@@ -120,6 +120,7 @@ namespace StandIn
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
+            PlayerPrefs.Forget();
             if (OnReset != null) OnReset();
         }
 

@@ -372,7 +372,7 @@ namespace UnityEngine
         {
             if (!gameObject.activeInHierarchy)
             {
-                Engine.Error("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Engine.Print("warning: Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
             Coroutine co = new Coroutine();

@@ -215,5 +215,7 @@ namespace UnityEngine
         }
 
         public static void DeleteAll() { Values.Clear(); }
+
+        internal static void Forget() { values = null; }
     }
 }
