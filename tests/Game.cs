@@ -23,12 +23,12 @@ public sealed class Game
 
     public Game(string prefs = null, bool offline = false, string facebookUser = "", string location = "", string device = null, string server = null)
     {
-        Settings.PrefsFolder = prefs ?? NewFolder();
-        Settings.Offline = offline;
-        Settings.FacebookUser = facebookUser;
-        Settings.Location = location;
-        Settings.DeviceId = device ?? "device-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        Settings.Server = server ?? Servers.Main;
+        StandIn.Settings.PrefsFolder = prefs ?? NewFolder();
+        StandIn.Settings.Offline = offline;
+        StandIn.Settings.FacebookUser = facebookUser;
+        StandIn.Settings.Location = location;
+        StandIn.Settings.DeviceId = device ?? "device-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        StandIn.Settings.Server = server ?? Servers.Main;
         Engine.Reset();
         RestoreStatics();
         Engine.Output = Output.Add;

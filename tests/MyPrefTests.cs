@@ -6,7 +6,7 @@ public class MyPrefTests
 {
     public MyPrefTests()
     {
-        Settings.PrefsFolder = Game.NewFolder();
+        StandIn.Settings.PrefsFolder = Game.NewFolder();
         Engine.Reset();
     }
 

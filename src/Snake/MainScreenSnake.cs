@@ -179,8 +179,8 @@ using System;
                 MyPref.setCountry(country);
                 MyPref.setLvl(int.Parse(level));
 
-                nameText.text = name;
-                newnameText.text = name;
+                nameText.text = MyPref.getMyName();
+                newnameText.text = MyPref.getMyName();
 
                 countryText.text = country;
                 newcountryText.text = country;
