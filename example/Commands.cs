@@ -45,14 +45,18 @@ public static class Commands
         }
     }
 
+    /// <summary>The object of that name, active ones first; "name#2" is the second active one of that name.</summary>
     static GameObject Find(string name)
     {
+        int nth = 1, hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+        else nth = 1;
         GameObject found = null;
         foreach (GameObject go in Engine.AllObjects())
         {
             if (go.name != name) continue;
-            if (go.activeInHierarchy) return go;
-            if (found == null) found = go;
+            if (go.activeInHierarchy && --nth == 0) return go;
+            if (found == null && !go.activeInHierarchy) found = go;
         }
         if (found == null) throw new ArgumentException("no object named " + name);
         return found;

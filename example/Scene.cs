@@ -359,7 +359,7 @@ public static class Scene
         m.chatsDia = Many(4, i => Panel("chatDia" + i, "Chat: type chatInput, then sendMsg @chatInput"));
         m.chatTexts = Many(4, i =>
         {
-            GameObject bubble = Obj("chatText" + i, m.chats[i], false);
+            GameObject bubble = Obj("chatText" + i, m.playScreen, false);
             Label("chatBubble" + i, bubble, string.Empty);
             return bubble;
         });
