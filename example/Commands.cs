@@ -116,11 +116,13 @@ public static class Commands
         t.text = text;
     }
 
-    /// <summary>A press of the mouse on the object's place on the screen, for one frame.</summary>
+    /// <summary>A press of the mouse on the object's place on the screen, for one frame; a button is clicked.</summary>
     static void Tap(string name)
     {
         GameObject go = Find(name);
         Input.Tap(Camera.main.WorldToScreenPoint(go.transform.position));
+        Button b = go.GetComponent<Button>();
+        if (b != null && b.isActiveAndEnabled) b.onClick.Invoke();
     }
 
     static readonly string[] Faces = { "4", "6", "3", "1", "2", "5" };

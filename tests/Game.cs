@@ -83,6 +83,19 @@ public sealed class Game
         return condition();
     }
 
+    /// <summary>Steps frames in real time while the network answers, until the condition holds.</summary>
+    public bool Network(Func<bool> condition, float seconds = 10)
+    {
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < seconds)
+        {
+            if (condition()) return true;
+            Engine.Step(Dt);
+            System.Threading.Thread.Sleep(5);
+        }
+        return condition();
+    }
+
     public string Show() { return Commands.Show(); }
 
     public static GameObject Obj(string name)
@@ -110,18 +123,19 @@ public sealed class Game
 /// <summary>The stand-in servers, started in-process once per run.</summary>
 public static class Servers
 {
-    static string main, newer;
+    static string main, newer, france;
 
     public static string Main { get { return main ?? (main = Start("1.3")); } }
     public static string Newer { get { return newer ?? (newer = Start("9.9")); } }
+    public static string France { get { return france ?? (france = Start("1.3", 3, "France")); } }
 
-    public static string Start(string version, double matchSeconds = 3)
+    public static string Start(string version, double matchSeconds = 3, string country = "India")
     {
         TcpListener l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
         int port = ((IPEndPoint)l.LocalEndpoint).Port;
         l.Stop();
-        StandInServer.ServerHost.Start(port, version, "India", matchSeconds);
+        StandInServer.ServerHost.Start(port, version, country, matchSeconds);
         return "http://127.0.0.1:" + port;
     }
 }
