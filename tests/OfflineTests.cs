@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>The jobs that need no server, one short test each, from the start as a player runs them.</summary>
 public class OfflineTests
 {
-    public static void PlayToTheEnd(Game g, float seconds)
+    internal static void PlayToTheEnd(Game g, float seconds)
     {
         Assert.True(g.WaitFor(() =>
         {
@@ -19,7 +19,7 @@ public class OfflineTests
         }, seconds), "no winner in time\n" + g.Show());
     }
 
-    public static Game VsComputer(int seed, int mode = 3, int color = 0)
+    internal static Game VsComputer(int seed, int mode = 3, int color = 0)
     {
         Game g = new Game();
         UnityEngine.Random.InitState(seed);
