@@ -337,7 +337,7 @@ public static class Scene
 
         // Winner and rank
         m.winner = Panel("winner", null);
-        m.win = Obj("win", m.winner);
+        m.win = Obj("win", m.winner, false);
         m.winTx = Label("winTx", m.win, string.Empty);
         m.winnerName = Label("winnerName", m.win, string.Empty);
         m.winnerPuck = Img("winnerPuck", m.win);

@@ -21,8 +21,6 @@ public class JSONObject
         catch (JsonException) { value = default(JsonElement); }
     }
 
-    public bool IsNull { get { return value.ValueKind == JsonValueKind.Undefined || value.ValueKind == JsonValueKind.Null; } }
-
     public bool HasField(string name)
     {
         JsonElement field;

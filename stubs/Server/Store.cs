@@ -126,6 +126,7 @@ public sealed class Store : IDisposable
                 case "result":
                     if (f.GetValueOrDefault("winning_status") == "1") p.Won++; else p.Lost++;
                     p.Points += Int(f, "earn_gold");
+                    p.Gold += Int(f, "earn_gold"); // the winnings of an online game are paid with its result
                     p.Xp += Int(f, "xp");
                     p.Level = Math.Max(p.Level, Int(f, "level"));
                     return Status("1");
