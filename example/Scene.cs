@@ -207,7 +207,7 @@ public static class Scene
         ps.flag = new GameObject[0];
         ps.dicePos = Many(4, i => AvatarPos[i] + new Vector3(i == 0 || i == 1 ? 8 : -8, 0, 0));
 
-        GameObject diceObj = Obj("dice", null, false);
+        GameObject diceObj = Obj("dice", gm, false);
         diceObj.tag = "dice";
         Add<BoxCollider>(diceObj).size = new Vector3(4, 4, 4);
         Add<dice3D>(diceObj).maxScale = 1;
@@ -322,6 +322,7 @@ public static class Scene
         Add<autoDismiss>(m.errorJoin);
 
         m.modePopUp = Panel("modePopUp", null);
+        m.modePopUp.transform.SetParent(m.playScreen.transform, false);
         GameObject modes = Obj("modes", m.modePopUp);
         Label("mode1", modes, "Mode 1: a 1 opens your piece");
         Label("mode2", modes, "Mode 2: a 6 opens your piece, a 6 rolls again");
