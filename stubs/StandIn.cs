@@ -55,7 +55,6 @@ namespace StandIn
 
         /// <summary>While the scene is being built, Awake waits for EndLoad, as in a scene load.</summary>
         public static bool Loading;
-        public static int Frame;
         public static int ErrorCount;
         public static readonly List<string> Errors = new List<string>();
         /// <summary>Where the device's output goes (sounds, vibration, opened links, errors).</summary>
@@ -114,7 +113,6 @@ namespace StandIn
             awaitingAwake.Clear();
             Action a;
             while (posted.TryDequeue(out a)) { }
-            Frame = 0;
             ErrorCount = 0;
             Errors.Clear();
             QuitRequested = false;
@@ -127,7 +125,6 @@ namespace StandIn
         /// <summary>One frame: posted callbacks, Start, Update, coroutines, then destruction.</summary>
         public static void Step(float dt)
         {
-            Frame++;
             Time.Advance(dt);
             Action a;
             int n = posted.Count;

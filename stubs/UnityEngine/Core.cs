@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
-        public int GetInstanceID() { return id; }
-
         internal virtual void MarkDestroyed() { destroyed = true; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -382,11 +380,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) { routine.done = true; coroutines.Remove(routine); }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in coroutines) c.done = true;
@@ -446,7 +439,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentT;
         readonly List<Transform> children = new List<Transform>();
@@ -463,8 +456,6 @@ namespace UnityEngine
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }
-
-        public IEnumerator GetEnumerator() { return ChildrenArray().GetEnumerator(); }
 
         public Transform parent
         {
@@ -525,12 +516,6 @@ namespace UnityEngine
         {
             get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
         }
 
         public void Rotate(Vector3 eulers)

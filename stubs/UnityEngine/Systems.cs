@@ -20,11 +20,9 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         /// <summary>Unscaled frame time; the frame loop decides how fast it runs.</summary>
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
-            frameCount++;
             unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
@@ -35,7 +33,6 @@ namespace UnityEngine
         {
             timeScale = 1f;
             deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
-            frameCount = 0;
         }
     }
 
@@ -122,7 +119,7 @@ namespace UnityEngine
         public static int sleepTimeout = SleepTimeout.SystemSetting;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 

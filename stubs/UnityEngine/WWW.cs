@@ -43,7 +43,6 @@ namespace UnityEngine
         public string url { get; private set; }
         public bool isDone { get { return done; } }
         public string error { get { return done ? failure : null; } }
-        public byte[] bytesDownloaded { get { return bytes; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public Texture2D texture
