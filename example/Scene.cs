@@ -220,11 +220,12 @@ public static class Scene
         Sprite[] faces = Many(6, i => Art("dice " + (i + 1)));
         Sprite[] empty = Many(4, i => Art("empty slot"));
 
+        GameObject playScreen = Panel("playScreen", "Game: tap dice");
         ps.Players = new MySnakePlayer[4];
         ps.playersAvatar = new GameObject[4];
         for (int i = 0; i < 4; i++)
         {
-            GameObject av = Obj(Seats[i] + "Avatar", null, false);
+            GameObject av = Obj(Seats[i] + "Avatar", playScreen, false);
             av.transform.position = AvatarPos[i];
             GameObject frame = Obj(Seats[i] + "Frame", av);
             GameObject inner = Obj(Seats[i] + "Inner", frame);
@@ -298,7 +299,7 @@ public static class Scene
         m.bot = bot;
         ps.uiManager = m;
 
-        m.playScreen = Panel("playScreen", "Game: tap dice");
+        m.playScreen = playScreen;
         m.modeScreen = Panel("modeScreen", "Mode: 1 opens on a 1, 2 opens on a 6, 3 any roll (closeMode 1/2/3)");
         m.exitDia = Panel("exitDia", "Quit the app?");
         m.exitPlay = Panel("exitPlay", "Leave the game? (yesPlay / closeExitDia)", false, true);

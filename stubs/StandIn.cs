@@ -51,7 +51,6 @@ namespace StandIn
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<UnityEngine.Object> toDestroy = new List<UnityEngine.Object>();
-        internal static readonly List<MonoBehaviour> awaitingAwake = new List<MonoBehaviour>();
 
         /// <summary>While the scene is being built, Awake waits for EndLoad, as in a scene load.</summary>
         public static bool Loading;
@@ -97,7 +96,6 @@ namespace StandIn
         public static void EndLoad()
         {
             Loading = false;
-            Application.isPlaying = true;
             foreach (GameObject go in objects.ToArray())
             {
                 if (go.activeInHierarchy) go.RunAwake();
@@ -110,7 +108,6 @@ namespace StandIn
             foreach (GameObject go in objects.ToArray()) go.MarkDestroyed();
             objects.Clear();
             toDestroy.Clear();
-            awaitingAwake.Clear();
             Action a;
             while (posted.TryDequeue(out a)) { }
             ErrorCount = 0;

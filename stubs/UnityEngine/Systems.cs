@@ -126,7 +126,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate = -1;
-        public static bool isPlaying;
         public static string identifier { get { return "com.example.snakeladder"; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
