@@ -153,6 +153,8 @@ public class OnlineTests
             g.Do("click UI_ManagerSnake.openTableScreen", "click UI_ManagerSnake.onlinePl");
             string code = Game.TextOf("tableText");
             Assert.Matches("^[0-9]{5}$", code);
+            g.Do("click UI_ManagerSnake.shareCode @tableText");
+            Assert.Contains("device: share Snake and Ladder! Use " + code + " to join private table (Challenge to Friends) with friends", g.Output);
             Assert.True(Game.Active("table") && Game.Active("seekingPopUp"));
             d.Do("click UI_ManagerSnake.openTableScreen", "click UI_ManagerSnake.onlinePl", "wait 0.5", "click UI_ManagerSnake.onBack",
                 "type joinCode " + code, "click UI_ManagerSnake.joinTable @joinCode");
@@ -182,6 +184,24 @@ public class OnlineTests
             d.Do("click UI_ManagerSnake.openChatDia 2", "type chatInput well played", "click PGGameSparksManagerSnake.sendMsg @chatInput");
             Assert.True(Until(() => Game.Active("chatBubble2") && Game.TextOf("chatBubble2") == "well played", 5));
             Assert.True(d.Shows("chatBubble2: well played") && !d.Shows("chatDia2Caption"), d.Log);
+            NoErrors(g, d);
+        }
+    }
+
+    [Fact]
+    public void Job19_TheOpponentsProfileDuringAGame()
+    {
+        string server = Server();
+        using (Device d = new Device(server))
+        {
+            Game g = Start(server, d);
+            Meet(g, d);
+            Assert.True(Until(() => Info(server, g.Ui.oppoID)["gold"].ToString() == "500", 5));
+            g.Do("click UI_ManagerSnake.showOtherProfile 2");
+            Assert.True(Until(() => Game.TextOf("newcoinsText") == "500" && Game.TextOf("aiWin") == "0/0", 5));
+            Assert.False(Game.Active("editBtn"));
+            g.Do("click MyProfile.close", "click UI_ManagerSnake.showOtherProfile 0");
+            Assert.True(Game.Active("editBtn"));
             NoErrors(g, d);
         }
     }
