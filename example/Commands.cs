@@ -154,7 +154,7 @@ public static class Commands
         Vector3[] angles = { new Vector3(0, 0, 0), new Vector3(90, 0, 0), new Vector3(180, 0, 0), new Vector3(270, 0, 0), new Vector3(0, 270, 0), new Vector3(90, 90, 0) };
         for (int i = 0; i < angles.Length; i++)
         {
-            if (Quaternion.Euler(angles[i]).Equals(Quaternion.Euler(e)) || Same(Quaternion.Euler(angles[i]), Quaternion.Euler(e))) return "shows " + Faces[i];
+            if (Same(Quaternion.Euler(angles[i]), Quaternion.Euler(e))) return "shows " + Faces[i];
         }
         return "rolling";
     }
