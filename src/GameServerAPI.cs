@@ -90,6 +90,7 @@ public class GameServerAPI : MonoBehaviour
         
         msg.text =  MyPref.getPlayerID()+"pl   gold  "+gold;
         MyPref.setCoins(gold);
+        if (MyPref.getPlayerID() == string.Empty) { coin.text = MyPref.getCoins() + string.Empty; return; }
       
         Dictionary<string, int> post = new Dictionary<string, int>();
         post.Add("player_id", int.Parse(MyPref.getPlayerID()));

@@ -200,14 +200,35 @@ public class OfflineTests
     }
 
     [Fact]
-    public void AFreeVideoOpensTheSpinWheel()
+    public void WithoutALoginAFreeVideoOpensTheSpinWheelAndItsPrizeLandsInTheCoins()
     {
         Game g = new Game();
         g.Do("click UI_ManagerSnake.playOfflineSc", "click UI_ManagerSnake.showFreePopUp", "click UI_ManagerSnake.showADMOBVDO", "wait 0.5");
         Assert.Contains("ad: rewarded video shown", g.Output);
         Assert.True(Game.Active("spinWheel"));
         Assert.False(Game.Active("freePopUp"));
+        int prize = ServerTests.Spin(g);
+        g.Do("click Spinner.claimPrize");
+        Assert.False(Game.Active("spinWheel"));
+        Assert.Equal((1000 + prize).ToString(), Game.TextOf("coinsText"));
+        Assert.Equal(1000 + prize, MyPref.getCoins());
         g.NoErrors();
+    }
+
+    [Fact]
+    public void WithoutALoginABoardIsBoughtAndStaysUnlocked()
+    {
+        string prefs = Game.NewFolder();
+        Game g = new Game(prefs);
+        g.Do("click UI_ManagerSnake.playOfflineSc", "click UI_ManagerSnake.openBoardChoose", "click ChooseBoardSnake.next", "click ChooseBoardSnake.buyClik");
+        Assert.False(Game.Active("buy"));
+        Assert.Equal("0", Game.TextOf("coinsText"));
+        Assert.Equal(0, MyPref.getCoins());
+        g.NoErrors();
+        g = new Game(prefs);
+        g.Do("click UI_ManagerSnake.playOfflineSc", "click UI_ManagerSnake.openBoardChoose", "click ChooseBoardSnake.next");
+        Assert.False(Game.Active("buy"));
+        Assert.True(MyPref.getBoardUnlock(1));
     }
 
     [Fact]

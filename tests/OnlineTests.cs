@@ -42,14 +42,8 @@ public class OnlineTests
         d.Do("click UI_ManagerSnake.loginGuest");
         Game g = new Game(server: server);
         g.Do("click UI_ManagerSnake.loginGuest");
-        Assert.True(Until(() => Game.Active("MainScreen"), 10));
-        Assert.True(Until(() => d.Shows("nameText: Guest_"), 20), d.Log);
-        // The login posts the welcome gold and reads the player's info at once, so the info may come first and
-        // leave the coins at 0: the main screen is read again.
-        g.Do("click MainScreenSnake.INIT");
-        d.Do("click MainScreenSnake.INIT");
-        Assert.True(Until(() => MyPref.getCoins() == 1000, 5));
-        Run(0.5);
+        Assert.True(Until(() => Game.Active("MainScreen") && Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000, 10));
+        Assert.True(Until(() => d.Shows("coinsText: 1000"), 20), d.Log);
         return g;
     }
 
@@ -124,9 +118,7 @@ public class OnlineTests
     {
         Game g = new Game(server: Servers.Start("1.3", 3));
         g.Do("click UI_ManagerSnake.loginGuest");
-        Assert.True(Until(() => Game.Active("MainScreen"), 10));
-        g.Do("click MainScreenSnake.INIT");
-        Assert.True(Until(() => MyPref.getCoins() == 1000, 5));
+        Assert.True(Until(() => Game.Active("MainScreen") && Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000, 10));
         g.Do("click UI_ManagerSnake.openBet", "click UI_ManagerSnake.onlinePl");
         Assert.True(Game.Active("seekingPopUp"));
         Assert.True(Until(() => Game.Active("playScreen"), 10));

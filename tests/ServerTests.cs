@@ -6,16 +6,12 @@ using Xunit;
 /// <summary>The jobs that go through the game's web API and sign-in, against the stand-in server.</summary>
 public class ServerTests
 {
-    /// <summary>A guest login, then a new start (the welcome gold and the first info request race).</summary>
+    /// <summary>A guest login, up to the main screen showing the welcome gold.</summary>
     static Game LoggedIn(string prefs = null, string location = "", string server = null)
     {
-        prefs = prefs ?? Game.NewFolder();
         Game g = new Game(prefs, location: location, server: server);
         g.Do("click UI_ManagerSnake.loginGuest");
-        Assert.True(g.Network(() => Game.Active("MainScreen") && MyPref.getPlayerID() != string.Empty && Gold(g) == 1000), g.Show());
-        g.NoErrors();
-        g = new Game(prefs, location: location, server: server);
-        Assert.True(g.Network(() => Game.TextOf("coinsText") == "1000" && !Game.Active("loading")), g.Show());
+        Assert.True(g.Network(() => Game.Active("MainScreen") && Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000 && !Game.Active("loading")), g.Show());
         return g;
     }
 
@@ -42,7 +38,8 @@ public class ServerTests
         Assert.True(g.Network(() => Game.Active("MainScreen") && Game.TextOf("countryText") == "France"), g.Show());
         Assert.Equal("Guest_" + MyPref.getPlayerID(), Game.TextOf("nameText"));
         Assert.EndsWith("/flags/France.png", MyPref.getFlagURL());
-        Assert.True(g.Network(() => Gold(g) == 1000));
+        Assert.True(g.Network(() => Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000), g.Show());
+        Assert.Equal(1000, Gold(g));
         g.NoErrors();
 
         g = new Game(prefs, server: Servers.France);
@@ -92,6 +89,19 @@ public class ServerTests
         g.NoErrors();
     }
 
+    /// <summary>Spins the open wheel, again after a free spin, and gives the prize it shows.</summary>
+    public static int Spin(Game g)
+    {
+        string text = null;
+        for (int i = 0; i < 3 && text == null; i++)
+        {
+            g.Do("click Spinner.spin @spinBtn");
+            Assert.True(g.WaitFor(() => Game.TextOf("dailyText") != string.Empty, 30));
+            if (Game.TextOf("dailyText") != "You Got Free Spin") text = Game.TextOf("dailyText");
+        }
+        return int.Parse(Regex.Match(text, @"^You Got (\d+) coins\.$").Groups[1].Value);
+    }
+
     [Fact]
     public void TheDailySpinPrizeLandsInTheCoins()
     {
@@ -100,14 +110,7 @@ public class ServerTests
         MyPref.setDate("01/01/2000");
         g = new Game(prefs);
         Assert.True(g.Network(() => Game.Active("spinWheel")));
-        string text = null;
-        for (int i = 0; i < 3 && text == null; i++)
-        {
-            g.Do("click Spinner.spin @spinBtn");
-            Assert.True(g.WaitFor(() => Game.TextOf("dailyText") != string.Empty, 30));
-            if (Game.TextOf("dailyText") != "You Got Free Spin") text = Game.TextOf("dailyText");
-        }
-        int prize = int.Parse(Regex.Match(text, @"^You Got (\d+) coins\.$").Groups[1].Value);
+        int prize = Spin(g);
         g.Do("click Spinner.claimPrize");
         Assert.False(Game.Active("spinWheel"));
         Assert.True(g.Network(() => Game.TextOf("coinsText") == (1000 + prize).ToString()));

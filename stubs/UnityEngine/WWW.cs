@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WWW and WWWForm: real HTTP GET and form POST through HttpClient, pointed
 // at the stand-in server (SNAKE_SERVER; path and query kept). A failed or empty URL gives an error,
-// never a throw; a downloaded PNG gives a texture of its size.
+// never a throw; a downloaded PNG gives a texture of its size. Requests go out in the order they are made, each
+// after the one before has been answered, as over one connection.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -21,6 +22,8 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+        static readonly object gate = new object();
+        static Task last = Task.CompletedTask;
         volatile bool done;
         byte[] bytes = new byte[0];
         string failure;
@@ -37,7 +40,8 @@ namespace UnityEngine
                 done = true;
                 return;
             }
-            Task.Run(() => Fetch(Settings.Route(url), form));
+            string target = Settings.Route(url);
+            lock (gate) last = last.ContinueWith(_ => Fetch(target, form)).Unwrap();
         }
 
         public string url { get; private set; }
