@@ -7,9 +7,9 @@ using Xunit;
 public class ServerTests
 {
     /// <summary>A guest login, up to the main screen showing the welcome gold.</summary>
-    static Game LoggedIn(string prefs = null, string location = "", string server = null)
+    static Game LoggedIn(string prefs = null, string server = null)
     {
-        Game g = new Game(prefs, location: location, server: server);
+        Game g = new Game(prefs, server: server);
         g.Do("click UI_ManagerSnake.loginGuest");
         Assert.True(g.Network(() => Game.Active("MainScreen") && Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000 && !Game.Active("loading")), g.Show());
         return g;

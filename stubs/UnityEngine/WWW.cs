@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.WWW and WWWForm: real HTTP GET and form POST through HttpClient, pointed
 // at the stand-in server (SNAKE_SERVER; path and query kept). A failed or empty URL gives an error,
-// never a throw; a downloaded PNG gives a texture of its size. Requests go out in the order they are made, each
-// after the one before has been answered, as over one connection.
+// never a throw; a downloaded PNG gives a texture of its size. Requests go out in the order they are
+// made, each after the one before has been answered, as over one connection.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
