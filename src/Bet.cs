@@ -59,6 +59,7 @@ public class Bet : MonoBehaviour {
     public void No(){
         FindObjectOfType<UI_ManagerSnake>().isTable = false;
         min.SetActive(false);
+        plus.SetActive(true);
         coinIndex = 0;
         coin = coins[coinIndex];
         text.text = coin  + "" ;

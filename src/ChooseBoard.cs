@@ -69,10 +69,9 @@ public class ChooseBoard : MonoBehaviour {
         click.sprite = check;
     }
     public void buyClik(){
-        // The price is sent to the server and the local store before the unlock is saved.
+        // updateGold takes the price from the local store and sends it to the server before the unlock is saved.
         if(MyPref.getCoins() >= coinVal[currentIndex]){
             FindObjectOfType<UI_ManagerSnake>().API_Manager.updateGold(-coinVal[currentIndex]);
-            MyPref.setCoins(-coinVal[currentIndex]);
             MyPref.setBoardUnlock(currentIndex);
         }else{
             FindObjectOfType<UI_ManagerSnake>().noCoins.SetActive(true);

@@ -130,8 +130,8 @@ public class MainScreen : MonoBehaviour {
         string response = data.GetField("response").ToString().Replace("\"", string.Empty);
         if (response == "1")
         {
-            float version = float.Parse(data.GetField("version").ToString().Replace("\"", string.Empty));
-            if (version > iOSVersionCode)
+            float version = float.Parse(data.GetField("version").ToString().Replace("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+            if (version > (Application.platform == RuntimePlatform.Android ? AndroidVersionCode : iOSVersionCode))
             {
                 isAvailableUpdate = true;
             }
@@ -148,7 +148,7 @@ public class MainScreen : MonoBehaviour {
         string status;
 
         DateTime today = DateTime.Today;
-        status = today.ToString().Split(' ')[0];
+        status = today.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(' ')[0];
         if (MyPref.getDate() != string.Empty&&MyPref.getDate()!=status)
         {
             MyPref.setDate(status);
@@ -187,7 +187,7 @@ public class MainScreen : MonoBehaviour {
             }
 
             xpText.text = xp;
-            if (goldCount == null||goldCount==string.Empty)
+            if (goldCount == null||goldCount==string.Empty||goldCount=="null")
             {
                 goldCount = MyPref.getCoins() + string.Empty;
             }
@@ -235,6 +235,7 @@ public class MainScreen : MonoBehaviour {
 
         if (www.error == null)
             imageToDisplay.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+        www.Dispose();
     }
 
 

@@ -107,6 +107,7 @@ public class MyProfile : MonoBehaviour {
 
         if (www.error == null)
             imageToDisplay.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+        www.Dispose();
     }
     public void close()
     {

@@ -321,7 +321,7 @@ public class UI_ManagerSnake : MonoBehaviour{
         #if UNITY_ANDROID
         string adUnitId=vdoAndroid ;
         #elif UNITY_IPHONE
-        string adUnitId = vdoAndroid;
+        string adUnitId = vdoiOS;
         #else
         string adUnitId = vdoAndroid;
 
@@ -362,7 +362,7 @@ public class UI_ManagerSnake : MonoBehaviour{
         {
             rewardBasedVideo.Show();
         }
-        else if(interstitial.IsLoaded()) {
+        else if(interstitial != null && interstitial.IsLoaded()) {
             interstitial.Show();
            API_Manager.updateGold(500);
 
@@ -1688,7 +1688,7 @@ public class UI_ManagerSnake : MonoBehaviour{
                 string email = "info@snakeladder.example";
                 string mybody = ("Feedback of Ludo Saga").Replace(" ", "%20");
 
-                Application.OpenURL("mailto:" + email + "?subject=" + mybody + "&body=" + feedback.text);
+                Application.OpenURL("mailto:" + email + "?subject=" + mybody + "&body=" + Uri.EscapeDataString(feedback.text));
                 closeFeedback();
             }
             else {
@@ -1858,8 +1858,6 @@ public class UI_ManagerSnake : MonoBehaviour{
     }
     public void HandleInterstitialOpen(object sender, EventArgs args)
     {
-        interstitial.Destroy();
-        RequestInterstitial();
     }
     public void showIntrestitial()
     {

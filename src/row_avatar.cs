@@ -50,5 +50,6 @@ public class row_avatar : MonoBehaviour {
         WWW www = new WWW(url);
         yield return www;
         imageToDisplay.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+        www.Dispose();
     }
 }

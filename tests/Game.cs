@@ -125,9 +125,9 @@ public static class Servers
 {
     static string main, newer, france;
 
-    public static string Main { get { return main ?? (main = Start("1.3")); } }
+    public static string Main { get { return main ?? (main = Start("1.0")); } }
     public static string Newer { get { return newer ?? (newer = Start("9.9")); } }
-    public static string France { get { return france ?? (france = Start("1.3", 3, "France")); } }
+    public static string France { get { return france ?? (france = Start("1.0", 3, "France")); } }
 
     public static string Start(string version, double matchSeconds = 3, string country = "India")
     {

@@ -194,7 +194,7 @@ public class OfflineTests
         Assert.Equal("No Internet Connection, Please enable wifi or mobile data.", Game.TextOf("NetworkErrorText"));
         StandIn.Settings.Offline = false;
         g.Do("click UI_ManagerSnake.sendFeedback @feedbackT");
-        Assert.Contains("device: open mailto:info@snakeladder.example?subject=Feedback%20of%20Ludo%20Saga&body=Nice game", g.Output);
+        Assert.Contains("device: open mailto:info@snakeladder.example?subject=Feedback%20of%20Ludo%20Saga&body=Nice%20game", g.Output);
         Assert.False(Game.Active("feedbackScreen"));
         g.NoErrors();
     }

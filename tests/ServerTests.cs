@@ -15,16 +15,21 @@ public class ServerTests
         return g;
     }
 
-    /// <summary>The player's gold as the server keeps it.</summary>
-    static int Gold(Game g)
+    /// <summary>The player's info as the server sends it.</summary>
+    static string Info()
     {
         using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
         {
             System.Net.Http.FormUrlEncodedContent form = new System.Net.Http.FormUrlEncodedContent(
                 new System.Collections.Generic.Dictionary<string, string> { { "player_id", MyPref.getPlayerID() } });
-            string json = http.PostAsync(StandIn.Settings.Server + "/snakeladder/v1/public/player/info", form).Result.Content.ReadAsStringAsync().Result;
-            return int.Parse(new JSONObject(json).GetField("info").GetField("gold").ToString().Trim('"'));
+            return http.PostAsync(StandIn.Settings.Server + "/snakeladder/v1/public/player/info", form).Result.Content.ReadAsStringAsync().Result;
         }
+    }
+
+    /// <summary>The player's gold as the server keeps it.</summary>
+    static int Gold(Game g)
+    {
+        return int.Parse(new JSONObject(Info()).GetField("info").GetField("gold").ToString().Trim('"'));
     }
 
     [Fact]
@@ -47,6 +52,13 @@ public class ServerTests
         Assert.False(Game.Active("LoginScreen"));
         Assert.True(g.Network(() => Game.TextOf("coinsText") == "1000"));
         g.NoErrors();
+
+        // A JSON null for the gold keeps the coins the device holds.
+        System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        typeof(GameServerAPI).GetField("results", hidden).SetValue(g.Ui.API_Manager, Info().Replace("\"gold\":1000", "\"gold\":null"));
+        typeof(MainScreenSnake).GetMethod("response", hidden).Invoke(Game.Get<MainScreenSnake>(), null);
+        Assert.Equal("1000", Game.TextOf("coinsText"));
+        Assert.Equal(1000, MyPref.getCoins());
     }
 
     [Fact]
@@ -176,6 +188,19 @@ public class ServerTests
     [Fact]
     public void ANewerVersionOpensTheUpdatePopUpInsteadOfBetOrTable()
     {
+        // With a comma for the decimal point, the server's "1.0" is still the app's version.
+        System.Globalization.CultureInfo before = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        System.Globalization.CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Game same = LoggedIn();
+            Assert.False(same.Network(() => Game.Get<MainScreenSnake>().isAvailableUpdate, 2));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = before; }
+
         Game g = LoggedIn(server: Servers.Newer);
         Assert.True(g.Network(() => Game.Get<MainScreenSnake>().isAvailableUpdate));
         g.Do("click UI_ManagerSnake.openBet");

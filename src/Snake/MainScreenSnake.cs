@@ -117,8 +117,8 @@ using System;
             string res = jsonObject.GetField("response").ToString().Replace("\"", string.Empty);
             if (res == "1")
             {
-                float version = float.Parse(jsonObject.GetField("version").ToString().Replace("\"", string.Empty));
-                if (version > iOSVersionCode)
+                float version = float.Parse(jsonObject.GetField("version").ToString().Replace("\"", string.Empty), System.Globalization.CultureInfo.InvariantCulture);
+                if (version > (Application.platform == RuntimePlatform.Android ? AndroidVersionCode : iOSVersionCode))
                 {
                     isAvailableUpdate = true;
                 }
@@ -129,7 +129,7 @@ using System;
             isOnce = false;
             API_Manager.loading.SetActive(false);
             JSONObject jsonObject = new JSONObject(API_Manager.Results, -2, false, false);
-            string date = System.DateTime.Today.ToString().Split(' ')[0];
+            string date = System.DateTime.Today.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(' ')[0];
             if (MyPref.getDate() != string.Empty)
             {
                 if (MyPref.getDate() != date)
@@ -167,7 +167,7 @@ using System;
                     MyPref.setMyName(name);
                 }
                 xpText.text = xp;
-                if (gold == null || gold == string.Empty)
+                if (gold == null || gold == string.Empty || gold == "null")
                 {
                     gold = MyPref.getCoins() + string.Empty;
                 }
@@ -220,6 +220,7 @@ using System;
                 imageToDisplay.gameObject.SetActive(true);
                 imageToDisplay.sprite = Sprite.Create(www.texture, new Rect(0.0f, 0.0f, www.texture.width, www.texture.height), new Vector2(0, 0));
             }
+            www.Dispose();
         }
     }
 }

@@ -221,7 +221,7 @@ namespace Snake {
             GSRequestData matchData = new GSRequestData().AddString("table_id", tableId);
             GSRequestData query = new GSRequestData().AddString("players.participantData.table_id", tableId);
 
-            new MatchmakingRequest().SetMatchShortCode("LUDO2P").SetSkill(0).SetParticipantData(matchData).SetCustomQuery(query).Send((response) =>
+            new MatchmakingRequest().SetMatchShortCode("SNAKE2PL").SetSkill(0).SetParticipantData(matchData).SetCustomQuery(query).Send((response) =>
             {
                 if (response.HasErrors)
                 {
@@ -714,6 +714,7 @@ namespace Snake {
             if(gameSparksRTUnity != null)
             {
                 gameSparksRTUnity.Disconnect();
+                Destroy(gameSparksRTUnity);
             }
 
             gameSparksRTUnity = null;

@@ -387,7 +387,7 @@ namespace Snake
 
         }
        /// <summary>
-       /// Does nothing for an empty url. Once the download finishes, the whole texture becomes the
+       /// Does nothing for an empty url. Once the download succeeds, the whole texture becomes the
        /// sprite, with its pivot at the bottom-left corner (0,0).
        /// </summary>
        IEnumerator imageShow(string url, Image profile)
@@ -397,7 +397,9 @@ namespace Snake
                 WWW www = new WWW(url);
                 yield return www;
                 PGGameSparksManagerSnake.Instance.Logss("kk  " + url);
-                profile.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+                if (www.error == null)
+                    profile.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
+                www.Dispose();
             }
         }
         IEnumerator ScheduleNewRTSession()
@@ -436,6 +438,7 @@ namespace Snake
             {
                 return;
             }
+            MatchmakingIsInProcess = true;
             StartCoroutine(ScheduleMatchMaking());
         }
         public void RestartChallenge()
@@ -450,6 +453,7 @@ namespace Snake
         void OnDestroy()
         {
             Screen.sleepTimeout = initialSleepTime;
+            MatchFoundMessage.Listener -= OnMatchFound;
         }
 
         /// <summary>

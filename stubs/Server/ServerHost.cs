@@ -17,7 +17,7 @@ public static class ServerHost
         });
         builder.Logging.SetMinimumLevel(LogLevel.Warning);
         builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
-        builder.Services.AddSingleton(_ => new Store(appVersion ?? "1.3", country ?? "India", matchSeconds ?? 20));
+        builder.Services.AddSingleton(_ => new Store(appVersion ?? "1.0", country ?? "India", matchSeconds ?? 20));
         var app = builder.Build();
         var store = app.Services.GetRequiredService<Store>();
         Map(app, store);
