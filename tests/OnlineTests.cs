@@ -34,7 +34,7 @@ public class OnlineTests
     static void Run(double seconds) { Until(() => false, seconds); }
 
     /// <summary>A server whose searches wait long enough for the second device.</summary>
-    static string Server() { return Servers.Start("1.3", 10); }
+    static string Server() { return Servers.Start("1.0", 10); }
 
     /// <summary>This device and the other one, both logged in as new guests with their welcome gold.</summary>
     static Game Start(string server, Device d)
@@ -116,7 +116,7 @@ public class OnlineTests
     [Fact]
     public void Job13_NoOpponentGivesAGameAgainstAGuest()
     {
-        Game g = new Game(server: Servers.Start("1.3", 3));
+        Game g = new Game(server: Servers.Start("1.0", 3));
         g.Do("click UI_ManagerSnake.loginGuest");
         Assert.True(Until(() => Game.Active("MainScreen") && Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000, 10));
         g.Do("click UI_ManagerSnake.openBet", "click UI_ManagerSnake.onlinePl");
@@ -137,7 +137,7 @@ public class OnlineTests
     [Fact]
     public void Job14_PrivateTable()
     {
-        string server = Servers.Start("1.3", 6);
+        string server = Servers.Start("1.0", 6);
         Game g;
         using (Device d = new Device(server))
         {
@@ -253,7 +253,7 @@ public class OnlineTests
     [Fact]
     public void Job27_FriendsListWithASavedFacebookToken()
     {
-        string server = Servers.Start("1.3");
+        string server = Servers.Start("1.0");
         new Game(facebookUser: "Bob Roe", server: server).Do("click UI_ManagerSnake.fbLogin");
         Assert.True(Until(() => Game.Active("MainScreen"), 10));
         string prefs = Game.NewFolder();

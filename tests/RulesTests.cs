@@ -115,6 +115,21 @@ public class RulesTests
         t.g.NoErrors();
     }
 
+    [Fact]
+    public void APlayerWhoBankedAPieceRollsNoMore()
+    {
+        g.Do("click UI_ManagerSnake.playOfflineSc", "click UI_ManagerSnake.openMode false", "click UI_ManagerSnake.closeMode 1",
+            "click ChoosePlayerSnake.on3Pl", "click ChoosePlayerSnake.playclick", "click UI_ManagerSnake.hideModePopUp", "wait 1.5");
+        MySnakePlayer first = Game.Get<player_sc_Snake>().Players[0];
+        Place(first.transform.GetChild(0).GetComponent<puckSnake>(), 96);
+        Roll(first, 3);
+        Assert.True(g.WaitFor(() => first.pottedCount == 1 && Progress == player_sc_Snake.playerHandle.strike, 10));
+        // A tap on the frame the banked player is back at strike: the turn is skipped, not rolled.
+        g.Do("tap dice");
+        Assert.Equal(player_sc_Snake.playerHandle.waiting, Progress);
+        g.NoErrors();
+    }
+
     [Theory]
     [InlineData(0, 5, 35, 21, 4)]
     [InlineData(1, 12, 33, 21, 5)]

@@ -121,6 +121,7 @@ namespace Snake
                     dices.SetActive(false);
                     plyer.playerProgress = player_sc_Snake.playerHandle.waiting;
                 }
+                return;
             }
             fill.enabled = false;
             if (plyer.uiManager.isWithAI || plyer.uiManager.isOnline)
