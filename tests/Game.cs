@@ -124,10 +124,18 @@ public sealed class Game
 public static class Servers
 {
     static string main, newer, france;
+    static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient(new System.Net.Http.SocketsHttpHandler { UseProxy = false });
 
     public static string Main { get { return main ?? (main = Start("1.0")); } }
     public static string Newer { get { return newer ?? (newer = Start("9.9")); } }
     public static string France { get { return france ?? (france = Start("1.0", 3, "France")); } }
+
+    /// <summary>A player's info as the server sends it, as JSON text.</summary>
+    public static string Info(string server, string id)
+    {
+        System.Net.Http.FormUrlEncodedContent form = new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string> { { "player_id", id } });
+        return http.PostAsync(server + "/snakeladder/v1/public/player/info", form).Result.Content.ReadAsStringAsync().Result;
+    }
 
     public static string Start(string version, double matchSeconds = 3, string country = "India")
     {

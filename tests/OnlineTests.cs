@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json.Nodes;
 using System.Threading;
 using Snake;
@@ -13,7 +12,6 @@ using Xunit;
 
 public class OnlineTests
 {
-    static readonly HttpClient http = new HttpClient(new SocketsHttpHandler { UseProxy = false });
 
     /// <summary>Steps this device's frames in real time until the condition holds; false after the seconds.</summary>
     static bool Until(Func<bool> condition, double seconds, bool step = true)
@@ -71,9 +69,7 @@ public class OnlineTests
     /// <summary>The player's record on the server, as the main screen reads it.</summary>
     static JsonNode Info(string server, string id)
     {
-        FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "player_id", id } });
-        HttpResponseMessage r = http.PostAsync(server + "/snakeladder/v1/public/player/info", form).Result;
-        return JsonNode.Parse(r.Content.ReadAsStringAsync().Result)["info"];
+        return JsonNode.Parse(Servers.Info(server, id))["info"];
     }
 
     static void NoErrors(Game g, Device d)

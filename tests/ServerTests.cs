@@ -15,21 +15,10 @@ public class ServerTests
         return g;
     }
 
-    /// <summary>The player's info as the server sends it.</summary>
-    static string Info()
-    {
-        using (System.Net.Http.HttpClient http = new System.Net.Http.HttpClient())
-        {
-            System.Net.Http.FormUrlEncodedContent form = new System.Net.Http.FormUrlEncodedContent(
-                new System.Collections.Generic.Dictionary<string, string> { { "player_id", MyPref.getPlayerID() } });
-            return http.PostAsync(StandIn.Settings.Server + "/snakeladder/v1/public/player/info", form).Result.Content.ReadAsStringAsync().Result;
-        }
-    }
-
     /// <summary>The player's gold as the server keeps it.</summary>
     static int Gold(Game g)
     {
-        return int.Parse(new JSONObject(Info()).GetField("info").GetField("gold").ToString().Trim('"'));
+        return int.Parse(new JSONObject(Servers.Info(StandIn.Settings.Server, MyPref.getPlayerID())).GetField("info").GetField("gold").ToString().Trim('"'));
     }
 
     [Fact]
@@ -55,7 +44,7 @@ public class ServerTests
 
         // A JSON null for the gold keeps the coins the device holds.
         System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-        typeof(GameServerAPI).GetField("results", hidden).SetValue(g.Ui.API_Manager, Info().Replace("\"gold\":1000", "\"gold\":null"));
+        typeof(GameServerAPI).GetField("results", hidden).SetValue(g.Ui.API_Manager, Servers.Info(StandIn.Settings.Server, MyPref.getPlayerID()).Replace("\"gold\":1000", "\"gold\":null"));
         typeof(MainScreenSnake).GetMethod("response", hidden).Invoke(Game.Get<MainScreenSnake>(), null);
         Assert.Equal("1000", Game.TextOf("coinsText"));
         Assert.Equal(1000, MyPref.getCoins());
