@@ -52,7 +52,7 @@ public class UI_ManagerSnake : MonoBehaviour{
     public Image loserPic;
     public Text winnerTxt;
     public Text loserTxt;
-    private string oppoN;
+    private string onlineOpponentName;
     private string oppoUrl;
     public Sprite[] pucks;
     public InputField PlayerName;
@@ -102,7 +102,7 @@ public class UI_ManagerSnake : MonoBehaviour{
     public GameObject table;
     public Text tableText;
     public GameObject jonTableObj;
-    private string opoName = string.Empty;
+    private string botName = string.Empty;
     public GameObject plOfln;
     private string fb_id = string.Empty;
     public GameObject freePopUp;
@@ -490,10 +490,10 @@ public class UI_ManagerSnake : MonoBehaviour{
         screenState = ScreenState.ColorScreen;
     }
 
-    public void opponentReady(int my,int opponent,string myname,string profilePic,string Flagurl) {
+    public void opponentReady(int my,int opponent,string opponentName,string profilePic,string Flagurl) {
         seekingPopUp.SetActive(false);
         table.SetActive(false);
-        oppoN = myname;
+        onlineOpponentName = opponentName;
         oppoUrl = profilePic;
         modeType = 1;
         MyPref.setBoard(1);
@@ -556,7 +556,7 @@ public class UI_ManagerSnake : MonoBehaviour{
             GM.GetComponent<player_sc_Snake>().Players[opponent].isPlayable = true;
             GM.GetComponent<player_sc_Snake>().Players[opponent].gameObject.SetActive(true);
             GM.GetComponent<player_sc_Snake>().playersAvatar[opponent].SetActive(true);
-            GM.GetComponent<player_sc_Snake>().Players[opponent].name.text = myname;
+            GM.GetComponent<player_sc_Snake>().Players[opponent].name.text = opponentName;
             GM.GetComponent<player_sc_Snake>().Players[opponent].INIT();
             GM.GetComponent<player_sc_Snake>().PlayerIndex = my;
             GM.GetComponent<player_sc_Snake>().startingPlayer = 0; //starting
@@ -587,7 +587,7 @@ public class UI_ManagerSnake : MonoBehaviour{
         PGGameSparksManagerSnake.Instance.playerReady = true;
         modeType = 1;
         MyPref.setBoard(1);
-        oppoN = opponentName;
+        onlineOpponentName = opponentName;
         oppoUrl = profilePic;
         GM.GetComponent<player_sc_Snake>().playersAvatar[my].transform.GetChild(0).GetChild(0).GetChild(3).gameObject.SetActive(true);
         GM.GetComponent<player_sc_Snake>().playersAvatar[opponent].transform.GetChild(0).GetChild(0).GetChild(3).gameObject.SetActive(true);
@@ -681,8 +681,8 @@ public class UI_ManagerSnake : MonoBehaviour{
         GM.GetComponent<player_sc_Snake>().playersAvatar[ind].SetActive(true);
         GM.GetComponent<player_sc_Snake>().Players[ind].INIT();
         GM.GetComponent<player_sc_Snake>().playersAvatar[ind].transform.GetChild(0).GetChild(0).GetChild(0).GetChild(0).GetComponent<Image>().sprite = user[2];
-        opoName = "Guest_" + UnityEngine.Random.Range(1000, 9999);
-        GM.GetComponent<player_sc_Snake>().Players[ind].name.text = opoName;
+        botName = "Guest_" + UnityEngine.Random.Range(1000, 9999);
+        GM.GetComponent<player_sc_Snake>().Players[ind].name.text = botName;
         GM.GetComponent<player_sc_Snake>().PlayerIndex = 0;
         GM.GetComponent<player_sc_Snake>().startingPlayer =0;
         GM.GetComponent<player_sc_Snake>().INIT();
@@ -997,7 +997,7 @@ public class UI_ManagerSnake : MonoBehaviour{
         openMainscreen();
       
     }
-    public void onlineWin(string name,string ta) {
+    public void onlineWin(string name,string winnerTag) {
         if (isOnline) {
             waiting.SetActive(false);
             soundMgr.playWin();
@@ -1017,23 +1017,23 @@ public class UI_ManagerSnake : MonoBehaviour{
                 winTx.text = string.Empty;
                 winnerName.text = string.Empty;
                 string puck = string.Empty;
-                if (ta == "red")
+                if (winnerTag == "red")
                 {
                     puck = "yellow";
                 }
-                else if (ta == "yellow")
+                else if (winnerTag == "yellow")
                 {
                     puck = "red";
                 }
-                else if (ta == "green")
+                else if (winnerTag == "green")
                 {
                     puck = "blue";
                 }
-                else if (ta == "blue")
+                else if (winnerTag == "blue")
                 {
                     puck = "green";
                 }
-                winnerTxt.text = oppoN;
+                winnerTxt.text = onlineOpponentName;
                 StartCoroutine(isDownloading(oppoUrl, user[0], winnerPic));
                 loserTxt.text = MyPref.getMyName();
                 StartCoroutine(isDownloading(MyPref.getprofilePicURL(), user[0], loserPic));
@@ -1046,7 +1046,7 @@ public class UI_ManagerSnake : MonoBehaviour{
 
                 winnerTxt.text = MyPref.getMyName();
                 StartCoroutine(isDownloading(MyPref.getprofilePicURL(), user[0], winnerPic));
-                loserTxt.text = oppoN;
+                loserTxt.text = onlineOpponentName;
                 StartCoroutine(isDownloading(oppoUrl, user[0], loserPic));
             }
         }
@@ -1096,7 +1096,7 @@ public class UI_ManagerSnake : MonoBehaviour{
                         loserPic.sprite = bot;
                         MyPref.setAICOUNT();
                     }
-                    else if (opoName!=string.Empty && players[0].name.text == opoName) {
+                    else if (botName!=string.Empty && players[0].name.text == botName) {
                         winTx.text = string.Empty;
                         winnerName.text = string.Empty;
                         string puck = string.Empty;
@@ -1116,7 +1116,7 @@ public class UI_ManagerSnake : MonoBehaviour{
                         {
                             puck = "green";
                         }
-                        winnerTxt.text = opoName;
+                        winnerTxt.text = botName;
                         winnerPic.sprite = user[0];
                         
                         loserTxt.text = MyPref.getMyName();
@@ -1207,7 +1207,7 @@ public class UI_ManagerSnake : MonoBehaviour{
 
                             dict.Add("earn_gold", "0");
                             dict.Add("winning_status", "0");
-                            winnerTxt.text = oppoN;
+                            winnerTxt.text = onlineOpponentName;
                             StartCoroutine(isDownloading(oppoUrl, user[0], winnerPic));
                             loserTxt.text = MyPref.getMyName();
                             StartCoroutine(isDownloading(MyPref.getprofilePicURL(), user[0], loserPic));
@@ -1221,7 +1221,7 @@ public class UI_ManagerSnake : MonoBehaviour{
 
                             winnerTxt.text = MyPref.getMyName();
                         StartCoroutine(isDownloading(MyPref.getprofilePicURL(), user[0], winnerPic));
-                        loserTxt.text = oppoN;
+                        loserTxt.text = onlineOpponentName;
                         StartCoroutine(isDownloading(oppoUrl, user[0], loserPic));
                     }
                         API_Manager.POST(url, dict, response2);
@@ -1307,7 +1307,7 @@ public class UI_ManagerSnake : MonoBehaviour{
         hideOpoNtwrkError();
         hideMyNtwrkError();
         closeSettings();
-        opoName = string.Empty;
+        botName = string.Empty;
         isBot = false;
         isOnline = false;
         isWithAI = false;

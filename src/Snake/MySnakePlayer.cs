@@ -72,7 +72,7 @@ namespace Snake
         bool isMoved = false;
         int newDC = 0;
         int dcCuont = 0;
-        float newTm = 0.0f;
+        float choiceTimer = 0.0f;
 
         float puckNotrcvdTimer = 0.0f;
         int diceOpen = 1;
@@ -277,7 +277,7 @@ namespace Snake
             fill.enabled = false;
             newangle(no);
             timer = 0.0f;
-            newTm = 0.0f;
+            choiceTimer = 0.0f;
             plyer.playerProgress = player_sc_Snake.playerHandle.striking;
             rotate = true;
             lifeCount = 0;
@@ -292,7 +292,7 @@ namespace Snake
         {
             PGGameSparksManagerSnake.Instance.puckRcvd();
             timer = 0.0f;
-            newTm = 0.0f;
+            choiceTimer = 0.0f;
             selectedpuckSnake = GameObject.Find(name);
             isWaitingTouch = false;
             setPuckValueOnline(count);
@@ -525,7 +525,7 @@ namespace Snake
                     isCollided = true;
                     plyer.playerProgress = player_sc_Snake.playerHandle.waiting;
                     timer = 0.0f;
-                    newTm = 0.0f;
+                    choiceTimer = 0.0f;
                 }
                 else
                 {
@@ -563,7 +563,7 @@ namespace Snake
                             plyer.playerProgress = player_sc_Snake.playerHandle.waiting;
                             
                             timer = 0.0f;
-                            newTm = 0.0f;
+                            choiceTimer = 0.0f;
                         }
                         if (!plyer.uiManager.isOnline)
                         {
@@ -636,7 +636,7 @@ namespace Snake
                     // the piece.
                     selectedObjScript.nextcount--;
                     timer = 0.0f;
-                    newTm = 0.0f;
+                    choiceTimer = 0.0f;
                 }
             }
             else if (!selectedObjScript.isLadder)
@@ -737,7 +737,7 @@ namespace Snake
                     selectedObjScript.reset();
                     selectedObjScript.nextcount--;
                     timer = 0.0f;
-                    newTm = 0.0f;
+                    choiceTimer = 0.0f;
                 }
             }
             else if (!selectedObjScript.isLadder)
@@ -831,7 +831,7 @@ namespace Snake
                     selectedObjScript.reset();
                     selectedObjScript.nextcount--;
                     timer = 0.0f;
-                    newTm = 0.0f;
+                    choiceTimer = 0.0f;
                 }
             }
             else if (!selectedObjScript.isLadder)
@@ -1056,12 +1056,12 @@ namespace Snake
 
         }
         /// <summary>
-        /// Receiver side of a remote move. countt is the already summed value and is applied
+        /// Receiver side of a remote move. total is the already summed value and is applied
         /// without the opening gate.
         /// </summary>
-        void setPuckValueOnline(int countt)
+        void setPuckValueOnline(int total)
         {
-            newTm = 0.0f;
+            choiceTimer = 0.0f;
             timer = 0.0f;
             fill.enabled = false;
             if (selectedpuckSnake == null)
@@ -1080,7 +1080,7 @@ namespace Snake
                 selectedObjScript.isOpen = true;
                
             }
-            else if (selectedObjScript.previousCount + countt > endHome)
+            else if (selectedObjScript.previousCount + total > endHome)
             {
                 if (openPuckCount > 1)
                 {
@@ -1105,7 +1105,7 @@ namespace Snake
             }
             else
             {
-                selectedObjScript.previousCount += countt;
+                selectedObjScript.previousCount += total;
                 diceNo.Clear();
 
             }
@@ -1151,7 +1151,7 @@ namespace Snake
         public void setPuckValue(int all)
         {
             dices.SetActive(false); 
-            newTm = 0.0f;
+            choiceTimer = 0.0f;
             timer = 0.0f;
             fill.enabled = false;
             if (selectedpuckSnake == null)
@@ -1173,10 +1173,10 @@ namespace Snake
                 return;
             // Every roll stored this turn is summed into one move. For example, rolls of 6 and 4
             // in mode 2 give 10.
-            int count = 0;
+            int total = 0;
             for (int i = 0; i < diceNo.Count; i++)
             {
-                count = count + diceNo[i];
+                total = total + diceNo[i];
             }
             diceNo.Clear();
             // The sending peer remembers the value and piece name. thinking() can then resend them
@@ -1184,31 +1184,31 @@ namespace Snake
             if (plyer.uiManager.isOnline && PGGameSparksManagerSnake.Instance.currentPeerr == PGGameSparksManagerSnake.Instance.GetMyPeerId())
             {
                 isPuckRcvd = false;
-                onlnValue = count;
+                onlnValue = total;
                 nameOn = selectedpuckSnake.name;
-                PGGameSparksManagerSnake.Instance.setPuck(count, selectedpuckSnake.name);
+                PGGameSparksManagerSnake.Instance.setPuck(total, selectedpuckSnake.name);
             }
 
             if (!selectedObjScript.isOpen)
             {
                 openPuckCount++;
                 // In mode 2 the opening 6 only brings the piece in, so it is not counted as
-                // distance. For rolls 6 and 4, count becomes 4.
+                // distance. For rolls 6 and 4, total becomes 4.
                 if (UI_ManagerSnake.modeType == 2)
                 {
-                    count -= 6;
+                    total -= 6;
                 }
                 if (UI_ManagerSnake.modeType == 1)
                     selectedObjScript.previousCount = selectedObjScript.previousCount;
 
                 else
 
-                    selectedObjScript.previousCount += count - 1;
+                    selectedObjScript.previousCount += total - 1;
                 selectedObjScript.isOpen = true;
                 
                 diceNo.Clear();
             }
-            else if (selectedObjScript.previousCount + count > endHome)
+            else if (selectedObjScript.previousCount + total > endHome)
             {
                 
                 if (openPuckCount > 1)
@@ -1236,7 +1236,7 @@ namespace Snake
             }
             else
             {
-                selectedObjScript.previousCount += count;
+                selectedObjScript.previousCount += total;
                 diceNo.Clear();
 
             }
@@ -1291,18 +1291,18 @@ namespace Snake
             diceOpen = 1;
             if (count != 0)
             {
-                Vector3 diceNo50;
+                Vector3 iconPos;
                 var diceAngOne = Camera.main.transform.eulerAngles;
                 if (diceAngOne.z == 0)
                 {
                     // Rolled-dice icons are laid out 2.5 units apart, in order of roll. When the
                     // camera is rotated they run right to left from 5 units further along, so they
                     // still read in order on screen.
-                    diceNo50 = new Vector3(prefab.transform.position.x + diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
+                    iconPos = new Vector3(prefab.transform.position.x + diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
                 }
                 else
                 {
-                    diceNo50 = new Vector3((prefab.transform.position.x + 5) - diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
+                    iconPos = new Vector3((prefab.transform.position.x + 5) - diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
                 }
 
                 diceNo.Add(count);
@@ -1384,17 +1384,17 @@ namespace Snake
             diceOpen = 6;
             if (count != 0)
             {
-                Vector3 diceNo50;
+                Vector3 iconPos;
                 var diceAngOne = Camera.main.transform.eulerAngles;
                 if (diceAngOne.z == 0)
                 {
-                    diceNo50 = new Vector3(prefab.transform.position.x + diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
+                    iconPos = new Vector3(prefab.transform.position.x + diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
                 }
                 else
                 {
-                    diceNo50 = new Vector3((prefab.transform.position.x + 5) - diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
+                    iconPos = new Vector3((prefab.transform.position.x + 5) - diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
                 }
-                GameObject  go = Instantiate(prefab, diceNo50, Quaternion.identity);
+                GameObject  go = Instantiate(prefab, iconPos, Quaternion.identity);
                 go.SetActive(true);
                 // Sprites are indexed by face, so count must be 1 to 6; a count of 0 is filtered
                 // out above.
@@ -1479,17 +1479,17 @@ namespace Snake
 
             if (count != 0)
             {
-                Vector3 diceNo50;
+                Vector3 iconPos;
                 var diceAngOne = Camera.main.transform.eulerAngles;
                 if (diceAngOne.z == 0)
                 {
-                    diceNo50 = new Vector3(prefab.transform.position.x + diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
+                    iconPos = new Vector3(prefab.transform.position.x + diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
                 }
                 else
                 {
-                    diceNo50 = new Vector3((prefab.transform.position.x + 5) - diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
+                    iconPos = new Vector3((prefab.transform.position.x + 5) - diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
                 }
-                GameObject go = Instantiate(prefab, diceNo50, Quaternion.identity);
+                GameObject go = Instantiate(prefab, iconPos, Quaternion.identity);
                 go.SetActive(true);
                 go.GetComponent<SpriteRenderer>().sprite = cubeValue[count - 1];
                 go.GetComponent<SpriteRenderer>().sortingOrder = 4 - diceNo.Count;
@@ -1607,17 +1607,17 @@ namespace Snake
         void onlineStop2(int newCount,int counts)
         {
             diceOpen = 6; 
-            Vector3 diceNo50;
+            Vector3 iconPos;
             var diceAngOne = Camera.main.transform.eulerAngles;
             if (diceAngOne.z == 0)
             {
-                diceNo50 = new Vector3(prefab.transform.position.x + counts * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
+                iconPos = new Vector3(prefab.transform.position.x + counts * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
             }
             else
             {
-                diceNo50 = new Vector3((prefab.transform.position.x + 5) - counts * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
+                iconPos = new Vector3((prefab.transform.position.x + 5) - counts * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
             }
-            GameObject go = Instantiate(prefab, diceNo50, Quaternion.identity);
+            GameObject go = Instantiate(prefab, iconPos, Quaternion.identity);
             go.SetActive(true);
             go.GetComponent<SpriteRenderer>().sprite = cubeValue[count - 1];
             diceValues.Add(go);
@@ -1767,12 +1767,12 @@ namespace Snake
                     // For computer players the choice timer restarts every frame, so they never
                     // time out here.
                     if (!isPlayer)
-                        newTm = 0.0f;
-                    newTm += Time.deltaTime;
+                        choiceTimer = 0.0f;
+                    choiceTimer += Time.deltaTime;
                     // Ten seconds without a choice drops the stored dice. The roller's peer also
                     // reports a lost life. The other peer waits up to 15 seconds before it gives
                     // up the turn.
-                    if (newTm > 10.0f)
+                    if (choiceTimer > 10.0f)
                     {
                         fill.enabled = false;
                         for (int i = 0; i < diceValues.Count; i++)
@@ -1782,17 +1782,17 @@ namespace Snake
                         }
                         diceValues.Clear();
                         diceNo.Clear();
-                        if (newTm > 15.0f && plyer.uiManager.isOnline && PGGameSparksManagerSnake.Instance.currentPeerr != PGGameSparksManagerSnake.Instance.GetMyPeerId())
+                        if (choiceTimer > 15.0f && plyer.uiManager.isOnline && PGGameSparksManagerSnake.Instance.currentPeerr != PGGameSparksManagerSnake.Instance.GetMyPeerId())
                         {
                             dices.SetActive(false);
-                            newTm = 0.0f;
+                            choiceTimer = 0.0f;
                             plyer.playerProgress = player_sc_Snake.playerHandle.waiting;
                         }
                         if (plyer.uiManager.isOnline && PGGameSparksManagerSnake.Instance.currentPeerr == PGGameSparksManagerSnake.Instance.GetMyPeerId())
                         {
                             dices.SetActive(false);
                             plyer.playerProgress = player_sc_Snake.playerHandle.waiting;
-                            newTm = 0.0f;
+                            choiceTimer = 0.0f;
                             PGGameSparksManagerSnake.Instance.lifeCount(lifeCount);
                             lifeCount++;
                             if (lifeCount >= 4)
@@ -1814,7 +1814,7 @@ namespace Snake
                         }
                         if (!plyer.uiManager.isOnline)
                         {
-                            newTm = 0.0f;
+                            choiceTimer = 0.0f;
                             dices.SetActive(false);
                             plyer.playerProgress = player_sc_Snake.playerHandle.waiting;
                             if (UI_ManagerSnake.isBot)
@@ -1847,7 +1847,7 @@ namespace Snake
                             fill.enabled = true;
                     }
                     // The choice bar is fixed at 10 seconds; at 4 seconds in it shows 0.6.
-                    fill.fillAmount = 1 - (newTm / 10);
+                    fill.fillAmount = 1 - (choiceTimer / 10);
                 }
             }
             if (!isPlayer)
@@ -1858,11 +1858,11 @@ namespace Snake
                     selectedpuckSnake.GetComponent<puckSnake>().checkOverlap = false;
                     ti = 0; selectedpuckSnake = null;
                 }
-                GameObject cube = null;
+                GameObject chosenPuck = null;
                 // Automatic choice. With an opening roll, the last unopened piece found is taken.
                 // Otherwise it takes the first open piece that the first stored roll does not push
                 // past endIndex.
-                if (cube == null && diceNo[0] == diceOpen)
+                if (chosenPuck == null && diceNo[0] == diceOpen)
                 {
                     for (int i = 0; i < myPuck1.transform.childCount; i++)
                     {
@@ -1872,12 +1872,12 @@ namespace Snake
                             puckSnake pkStatus = childStatus.GetComponent<puckSnake>();
                             if (pkStatus.isOpen == false)
                             {
-                                cube = childStatus;
+                                chosenPuck = childStatus;
                             }
                         }
                     }
                 }
-                if (cube == null)
+                if (chosenPuck == null)
                 {
                     for (int i = 0; i < myPuck1.transform.childCount; i++)
                     {
@@ -1888,14 +1888,14 @@ namespace Snake
                             puckSnake pkStatus = childStatus.GetComponent<puckSnake>();
                             if (pkStatus.previousCount + diceNo[0] <= pkStatus.endIndex && pkStatus.isOpen)
                             {
-                                cube = myPuck1.transform.GetChild(i).gameObject;
+                                chosenPuck = myPuck1.transform.GetChild(i).gameObject;
                                 break;
                             }
                         }
                     }
                 }
                 // No piece can use the roll, so the turn ends and the dice icons are removed.
-                if (cube == null)
+                if (chosenPuck == null)
                 {
                     timer = 0.0f;
                     dices.SetActive(false);
@@ -1909,7 +1909,7 @@ namespace Snake
                     diceNo.Clear();
                     return;
                 }
-                puckSnake pk = cube.GetComponent<puckSnake>();
+                puckSnake pk = chosenPuck.GetComponent<puckSnake>();
                 if (pk.previousCount + diceNo[0] > pk.endIndex)
                 {
                     timer = 0.0f;
@@ -1924,7 +1924,7 @@ namespace Snake
                     diceNo.Clear();
                     return;
                 }
-                selectedpuckSnake = cube;
+                selectedpuckSnake = chosenPuck;
                 setPuckValue();
             }
             else
@@ -1946,10 +1946,10 @@ namespace Snake
                         ti = 0;
                         selectedpuckSnake = null;
                     }
-                    GameObject cube = null;
+                    GameObject chosenPuck = null;
                     // The length check guards against an empty list after a timeout. The offline
                     // branches below index diceNo[0] without it.
-                    if (cube == null && diceNo.Count > 0 && diceNo[0] == diceOpen)
+                    if (chosenPuck == null && diceNo.Count > 0 && diceNo[0] == diceOpen)
                     {
                         for (int i = 0; i < myPuck1.transform.childCount; i++)
                         {
@@ -1959,12 +1959,12 @@ namespace Snake
                                 puckSnake pkStatus = childStatus.GetComponent<puckSnake>();
                                 if (pkStatus.isOpen == false)
                                 {
-                                    cube = childStatus;
+                                    chosenPuck = childStatus;
                                 }
                             }
                         }
                     }
-                    if (cube == null)
+                    if (chosenPuck == null)
                     {
                         for (int i = 0; i < myPuck1.transform.childCount; i++)
                         {
@@ -1975,13 +1975,13 @@ namespace Snake
                                 puckSnake pkStatus = childStatus.GetComponent<puckSnake>();
                                 if (pkStatus.previousCount + diceNo[0] <= pkStatus.endIndex && pkStatus.isOpen)
                                 {
-                                    cube = myPuck1.transform.GetChild(i).gameObject;
+                                    chosenPuck = myPuck1.transform.GetChild(i).gameObject;
                                     break;
                                 }
                             }
                         }
                     }
-                    if (cube == null)
+                    if (chosenPuck == null)
                     {
                         timer = 0.0f;
                         dices.SetActive(false);
@@ -1995,7 +1995,7 @@ namespace Snake
                         diceNo.Clear();
                         return;
                     }
-                    puckSnake pk = cube.GetComponent<puckSnake>();
+                    puckSnake pk = chosenPuck.GetComponent<puckSnake>();
                     if (pk.previousCount + diceNo[0] > pk.endIndex)
                     {
                         timer = 0.0f;
@@ -2010,7 +2010,7 @@ namespace Snake
                         diceNo.Clear();
                         return;
                     }
-                    selectedpuckSnake = cube;
+                    selectedpuckSnake = chosenPuck;
                     setPuckValue();
                 }
                 else if (!plyer.uiManager.isOnline && isPlayer)
@@ -2021,8 +2021,8 @@ namespace Snake
                         ti = 0;
                         selectedpuckSnake = null;
                     }
-                    GameObject cube = null;
-                    if (cube == null && diceNo[0] == diceOpen)
+                    GameObject chosenPuck = null;
+                    if (chosenPuck == null && diceNo[0] == diceOpen)
                     {
                         for (int i = 0; i < myPuck1.transform.childCount; i++)
                         {
@@ -2032,12 +2032,12 @@ namespace Snake
                                 puckSnake pkStatus = childStatus.GetComponent<puckSnake>();
                                 if (pkStatus.isOpen == false)
                                 {
-                                    cube = childStatus;
+                                    chosenPuck = childStatus;
                                 }
                             }
                         }
                     }
-                    if (cube == null)
+                    if (chosenPuck == null)
                     {
                         for (int i = 0; i < myPuck1.transform.childCount; i++)
                         {
@@ -2048,13 +2048,13 @@ namespace Snake
                                 puckSnake pkStatus = childStatus.GetComponent<puckSnake>();
                                 if (pkStatus.previousCount + diceNo[0] <= pkStatus.endIndex && pkStatus.isOpen)
                                 {
-                                    cube = myPuck1.transform.GetChild(i).gameObject;
+                                    chosenPuck = myPuck1.transform.GetChild(i).gameObject;
                                     break;
                                 }
                             }
                         }
                     }
-                    if (cube == null)
+                    if (chosenPuck == null)
                     {
                         timer = 0.0f;
                         dices.SetActive(false);
@@ -2068,7 +2068,7 @@ namespace Snake
                         diceNo.Clear();
                         return;
                     }
-                    puckSnake pk = cube.GetComponent<puckSnake>();
+                    puckSnake pk = chosenPuck.GetComponent<puckSnake>();
                     if (pk.previousCount + diceNo[0] > pk.endIndex)
                     {
                         timer = 0.0f;
@@ -2083,7 +2083,7 @@ namespace Snake
                         diceNo.Clear();
                         return;
                     }
-                    selectedpuckSnake = cube;
+                    selectedpuckSnake = chosenPuck;
                     setPuckValue();
                 }
                

@@ -25,7 +25,7 @@ namespace Snake {
 
         private RTSessionInfo2 sessionInfo;
 
-        public delegate void AuthCallback(AuthenticationResponse _authresp2);
+        public delegate void AuthCallback(AuthenticationResponse _authResp);
 
         public delegate void RegCallback(RegistrationResponse _authResp);
 
@@ -402,7 +402,7 @@ namespace Snake {
 
                 if (GetRTSession() != null && !isOnce)
                {
-                    StartCoroutine(coroutineA(name));
+                    StartCoroutine(setColorAfterDelay(name));
                     isOnce = true;
                 }
             }
@@ -412,7 +412,7 @@ namespace Snake {
                 callback();
             }
         }
-        IEnumerator coroutineA(string name)
+        IEnumerator setColorAfterDelay(string name)
         {
             yield return new WaitForSeconds(1f);
             setColor(name);
@@ -439,7 +439,7 @@ namespace Snake {
             }
             uiManager.hideChatDia();
         }
-        IEnumerator coroutineB(int dice, string name)
+        IEnumerator setPuckAfterDelay(int dice, string name)
         {
             yield return new WaitForSeconds(0.3f);
             using (RTData pData = RTData.Get())
@@ -467,12 +467,12 @@ namespace Snake {
             }
         }
         public int LastTimerValue { get; private set; }
-        public void nextTurn(int perid, Vector3[] puckPos, Vector2 pottedCount)
+        public void nextTurn(int peerId, Vector3[] puckPos, Vector2 pottedCount)
         {
-            Debug.Log(GetMyPeerId() + "   " + perid);
+            Debug.Log(GetMyPeerId() + "   " + peerId);
             using (RTData nextData = RTData.Get())
             {
-                nextData.SetInt(1u, perid);
+                nextData.SetInt(1u, peerId);
                 nextData.SetVector3(2u, puckPos[0]);
                 nextData.SetVector3(3u, puckPos[1]);
                 nextData.SetVector3(4u, puckPos[2]);
@@ -486,22 +486,22 @@ namespace Snake {
         }
         public void lifeCount(int life)
         {
-            using (RTData nextData = RTData.Get())
+            using (RTData lifeData = RTData.Get())
             {
-                nextData.SetInt(1u, life);
+                lifeData.SetInt(1u, life);
                 if (GetRTSession() != null)
                 {
-                    GetRTSession().SendData((uint)OpCodes.LifeCount, GameSparksRT.DeliveryIntent.RELIABLE, nextData);
+                    GetRTSession().SendData((uint)OpCodes.LifeCount, GameSparksRT.DeliveryIntent.RELIABLE, lifeData);
                 }
             }
         }
         public int currentPeerr = 1;
-        public void nextTurn2(int ct, Vector3[] puckpos, Vector2 pottedCount)
+        public void nextTurn2(int peerId, Vector3[] puckpos, Vector2 pottedCount)
         {
             using (RTData nextData = RTData.Get())
             {
-                currentPeerr = ct;
-                nextData.SetInt(1u, ct);
+                currentPeerr = peerId;
+                nextData.SetInt(1u, peerId);
                 nextData.SetVector3(2u, puckpos[0]);
                 nextData.SetVector3(3u, puckpos[1]);
                 nextData.SetVector3(4u, puckpos[2]);
@@ -533,32 +533,32 @@ namespace Snake {
         }
         public void diceNo(int no, int count)
         {
-            using (RTData colorData = RTData.Get())
+            using (RTData diceData = RTData.Get())
             {
-                colorData.SetInt(1u, GetMyPeerId());
-                colorData.SetInt(2u, no);
-                colorData.SetInt(3u, count);
+                diceData.SetInt(1u, GetMyPeerId());
+                diceData.SetInt(2u, no);
+                diceData.SetInt(3u, count);
                 if (GetRTSession() != null)
                 {
-                    GetRTSession().SendData((uint)OpCodes.DiceNumber, GameSparksRT.DeliveryIntent.RELIABLE, colorData);
+                    GetRTSession().SendData((uint)OpCodes.DiceNumber, GameSparksRT.DeliveryIntent.RELIABLE, diceData);
                 }
             }
         }
         public void setWinner(string name, string tag)
         {
-            using (RTData colorData = RTData.Get())
+            using (RTData winnerData = RTData.Get())
             {
-                colorData.SetString(1u, name);
-                colorData.SetString(2u, tag);
+                winnerData.SetString(1u, name);
+                winnerData.SetString(2u, tag);
                 if (GetRTSession() != null)
                 {
-                    GetRTSession().SendData((uint)OpCodes.Winner, GameSparksRT.DeliveryIntent.RELIABLE, colorData);
+                    GetRTSession().SendData((uint)OpCodes.Winner, GameSparksRT.DeliveryIntent.RELIABLE, winnerData);
                 }
             }
         }
         public void setPuck(int dice, string name)
         {
-            StartCoroutine(coroutineB(dice, name));
+            StartCoroutine(setPuckAfterDelay(dice, name));
         }
         void OnPacketReceived(RTPacket _packet)
         {
@@ -567,9 +567,9 @@ namespace Snake {
                 Debug.Log("nulll");
                 return;
             }
-            string s = "other";
-            int a = 0;
-            int b = 2;
+            string opponentName = "other";
+            int myIndex = 0;
+            int opponentIndex = 2;
             switch (_packet.OpCode)
             {
 
@@ -577,7 +577,7 @@ namespace Snake {
 
                     playerReady = true;
 
-                    s = _packet.Data.GetString(3u);
+                    opponentName = _packet.Data.GetString(3u);
                     uiManager.oppoID = _packet.Data.GetString(5u);
                     uiManager.oppoAI = _packet.Data.GetString(6u);
 
@@ -585,17 +585,17 @@ namespace Snake {
                     {
                         Logss("My color is  " + _packet.Data.GetInt(1u) + "  peer id  " + GetMyPeerId());
 
-                        a = 0;
-                        b = 2;
+                        myIndex = 0;
+                        opponentIndex = 2;
                     }
                     else 
                     {
                         Logss("My color is  " + _packet.Data.GetInt(2u) + "  peer id  " + GetMyPeerId());
 
-                        a = 2;
-                        b = 0;
+                        myIndex = 2;
+                        opponentIndex = 0;
                     }
-                    uiManager.playOnline(a, b, 0, _packet.Data.GetString(4u), s, uiManager.oppoID, uiManager.oppoAI, _packet.Data.GetString(7u));
+                    uiManager.playOnline(myIndex, opponentIndex, 0, _packet.Data.GetString(4u), opponentName, uiManager.oppoID, uiManager.oppoAI, _packet.Data.GetString(7u));
                     uiManager.API_Manager.updateGold(-Bet.coin);
                     break;
 
@@ -610,13 +610,13 @@ namespace Snake {
                 case (int)OpCodes.GET_DICE:
                     uiManager.hideOpoNtwrkError();
                     aliveTimer = 0;
-                    Vector3[] p = new Vector3[4];
-                    p[0] = _packet.Data.GetVector3(2u).Value;
-                    p[1] = _packet.Data.GetVector3(3u).Value;
-                    p[2] = _packet.Data.GetVector3(4u).Value;
-                    p[3] = _packet.Data.GetVector3(5u).Value;
+                    Vector3[] puckPos = new Vector3[4];
+                    puckPos[0] = _packet.Data.GetVector3(2u).Value;
+                    puckPos[1] = _packet.Data.GetVector3(3u).Value;
+                    puckPos[2] = _packet.Data.GetVector3(4u).Value;
+                    puckPos[3] = _packet.Data.GetVector3(5u).Value;
                     nextTurn2((int)_packet.Data.GetInt(1u), uiManager.GM.GetComponent<player_sc_Snake>().getPuckPos(), uiManager.GM.GetComponent<player_sc_Snake>().getPottedCount());
-                    uiManager.GM.GetComponent<player_sc_Snake>().playeNextTurn((int)_packet.Data.GetInt(1u), p, _packet.Data.GetVector2(6u).Value);
+                    uiManager.GM.GetComponent<player_sc_Snake>().playeNextTurn((int)_packet.Data.GetInt(1u), puckPos, _packet.Data.GetVector2(6u).Value);
                     break;
                 case (int)OpCodes.Time:
                     uiManager.hideOpoNtwrkError();
@@ -726,9 +726,9 @@ namespace Snake {
                 gameSparksRTUnity.Connect();
             }
         }
-        public int SecondsElapsed(int t1)
+        public int SecondsElapsed(int startTime)
         {
-            int t2 = Current() - t1;
+            int t2 = Current() - startTime;
             return Mathf.Abs(t2);
         }
         public int Current()

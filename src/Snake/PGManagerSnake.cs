@@ -115,9 +115,9 @@ namespace Snake
 
                                 return;
                             }
-                            GSEnumerable<ListGameFriendsResponse._Player> fr = response.Friends;
-                            Debug.Log(fr.Count<ListGameFriendsResponse._Player>());
-                            GSData jameDataf = response.ScriptData;
+                            GSEnumerable<ListGameFriendsResponse._Player> friends = response.Friends;
+                            Debug.Log(friends.Count<ListGameFriendsResponse._Player>());
+                            GSData friendsScriptData = response.ScriptData;
 
                         });
                     }

@@ -41,7 +41,7 @@ namespace Snake
 
         bool isOnce, isOnceOwn;
 
-        private int newGenIndex=-1;
+        private int nextSeat=-1;
 
         /// <summary>
         /// The board sprite and the grid child shown both come from MyPref.getBoard(), which must
@@ -343,13 +343,13 @@ namespace Snake
             if(curentPeer == PGGameSparksManagerSnake.Instance.GetMyPeerId() &&MyPref.getVib()){
                 Handheld.Vibrate();
             }
-            // Peer 1 owns seat 0 and any other peer id owns seat 2. newGenIndex is the seat that
+            // Peer 1 owns seat 0 and any other peer id owns seat 2. nextSeat is the seat that
             // plays next.
             if(curentPeer == 1){
-                newGenIndex = 0;
+                nextSeat = 0;
             }
             else{
-                newGenIndex = 2;
+                nextSeat = 2;
             }
             // Board state is only restored when the turn comes to this peer. The peer handing the
             // turn away keeps its own positions.
@@ -358,7 +358,7 @@ namespace Snake
                 // When seat 2 plays next, the tokens of seat 0 (the other side) are restored from
                 // the x components, and the reverse for y. A peer therefore restores only its
                 // opponent's tokens.
-                if (newGenIndex == 2)
+                if (nextSeat == 2)
                 {
                     MySnakePlayer player = Players[0];
                     player.pottedCount = (int)pottedCount.x;
@@ -439,8 +439,8 @@ namespace Snake
             }
             PGGameSparksManagerSnake.Instance.currentPeerr = curentPeer;
             this.playerProgress = playerHandle.strike;
-            this.playerChance = (playertype)newGenIndex;
-            setPlayerVisibility(newGenIndex);
+            this.playerChance = (playertype)nextSeat;
+            setPlayerVisibility(nextSeat);
         }
 
         /// <summary>
@@ -460,15 +460,15 @@ namespace Snake
             }
             if (curentPeer == 1)
             {
-                newGenIndex = 0;
+                nextSeat = 0;
             }
             else
             {
-                newGenIndex = 2;
+                nextSeat = 2;
             }
             if (curentPeer == PGGameSparksManagerSnake.Instance.GetMyPeerId())
             {
-                if (newGenIndex == 2)
+                if (nextSeat == 2)
                 {
                     MySnakePlayer player = Players[0];
                     Debug.Log(player.tag);
@@ -535,8 +535,8 @@ namespace Snake
             }
             PGGameSparksManagerSnake.Instance.currentPeerr = curentPeer;
             this.playerProgress = playerHandle.strike;
-            this.playerChance = (playertype)newGenIndex;
-            setPlayerVisibility(newGenIndex);
+            this.playerChance = (playertype)nextSeat;
+            setPlayerVisibility(nextSeat);
         }
 
         private static bool isInRange<T>(ICollection<T> items, int index)
