@@ -1292,8 +1292,7 @@ namespace Snake
             if (count != 0)
             {
                 Vector3 iconPos;
-                var diceAngOne = Camera.main.transform.eulerAngles;
-                if (diceAngOne.z == 0)
+                if (Camera.main.transform.eulerAngles.z == 0)
                 {
                     // Rolled-dice icons are laid out 2.5 units apart, in order of roll. When the
                     // camera is rotated they run right to left from 5 units further along, so they
@@ -1385,8 +1384,7 @@ namespace Snake
             if (count != 0)
             {
                 Vector3 iconPos;
-                var diceAngOne = Camera.main.transform.eulerAngles;
-                if (diceAngOne.z == 0)
+                if (Camera.main.transform.eulerAngles.z == 0)
                 {
                     iconPos = new Vector3(prefab.transform.position.x + diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
                 }
@@ -1480,8 +1478,7 @@ namespace Snake
             if (count != 0)
             {
                 Vector3 iconPos;
-                var diceAngOne = Camera.main.transform.eulerAngles;
-                if (diceAngOne.z == 0)
+                if (Camera.main.transform.eulerAngles.z == 0)
                 {
                     iconPos = new Vector3(prefab.transform.position.x + diceNo.Count * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
                 }
@@ -1608,8 +1605,7 @@ namespace Snake
         {
             diceOpen = 6; 
             Vector3 iconPos;
-            var diceAngOne = Camera.main.transform.eulerAngles;
-            if (diceAngOne.z == 0)
+            if (Camera.main.transform.eulerAngles.z == 0)
             {
                 iconPos = new Vector3(prefab.transform.position.x + counts * 2.5f, prefab.transform.position.y, prefab.transform.position.z);
             }

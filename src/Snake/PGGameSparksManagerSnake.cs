@@ -357,7 +357,6 @@ namespace Snake {
         }
         public void setColor(string name)
         {
-            string s = string.Empty;
             using (RTData setColorData = RTData.Get())
             {
                 setColorData.SetInt(1u, 0);
@@ -651,7 +650,7 @@ namespace Snake {
                     uiManager.GM.GetComponent<player_sc_Snake>().Players[GetMyPeerId() != 1 ? 2 : 0].resetPuck();
                     break;
                 case (int)OpCodes.SetPuck:
-                    uiManager.GM.GetComponent<player_sc_Snake>().Players[GetMyPeerId() != 1 ? 0 : 2].onlineSetpuckSnake((string)_packet.Data.GetString(2u), (int)_packet.Data.GetInt(3u).Value);
+                    uiManager.GM.GetComponent<player_sc_Snake>().Players[GetMyPeerId() != 1 ? 0 : 2].onlineSetpuckSnake(_packet.Data.GetString(2u), _packet.Data.GetInt(3u).Value);
                     break;
             }
         }
@@ -728,14 +727,12 @@ namespace Snake {
         }
         public int SecondsElapsed(int startTime)
         {
-            int t2 = Current() - startTime;
-            return Mathf.Abs(t2);
+            return Mathf.Abs(Current() - startTime);
         }
         public int Current()
         {
             DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
-            int cur_time = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds; 
-            return cur_time;
+            return (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
         }
     }
 }

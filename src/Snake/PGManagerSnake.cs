@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -376,9 +375,7 @@ namespace Snake
                 return;
             }
 
-            StringBuilder playersStr = new StringBuilder();
-
-            PGGameSparksManagerSnake.Instance.Logss(playersStr.ToString());
+            PGGameSparksManagerSnake.Instance.Logss(string.Empty);
             PGGameSparksManagerSnake.Instance.matchFoundMessage = _message;
             Debug.Log("match found");
             tempRTSessionInfo = new RTSessionInfo2(_message);    

@@ -286,8 +286,7 @@ namespace Snake
         }
 
         public Vector2 getPottedCount(){
-            Vector2 temp = new Vector2(Players[0].pottedCount, Players[2].pottedCount);
-            return temp;
+            return new Vector2(Players[0].pottedCount, Players[2].pottedCount);
         }
 
         public Vector3[] getPuckPos(){
@@ -376,7 +375,6 @@ namespace Snake
                             player.myPuck1.transform.GetChild(i).position = grid.transform.GetChild(MyPref.getBoard()).transform.GetChild((int)puckPos[i].x).transform.position;
                             player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>().previousCount = (int)puckPos[i].x;
                             Debug.Log(player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>().previousCount);
-                            puckSnake temp = player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>();
 
                         }
                         else if ((int)puckPos[i].x == -2)
@@ -416,7 +414,6 @@ namespace Snake
                             player.myPuck1.transform.GetChild(i).position = grid.transform.GetChild(MyPref.getBoard()).transform.GetChild((int)puckPos[i].y).transform.position;
                             player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>().previousCount = (int)puckPos[i].y;
                             Debug.Log(player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>().previousCount);
-                            puckSnake temp = player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>();
                         }
                         else if ((int)puckPos[i].y == -2)
                         {
@@ -480,7 +477,6 @@ namespace Snake
                         {
                             player.myPuck1.transform.GetChild(i).position = grid.transform.GetChild(MyPref.getBoard()).transform.GetChild((int)puckPos[i].x).transform.position;
                             player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>().previousCount = (int)puckPos[i].x;
-                            puckSnake temp = player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>();
                         }
                         else if ((int)puckPos[i].x == -2)
                         {
@@ -512,7 +508,6 @@ namespace Snake
                         {
                             player.myPuck1.transform.GetChild(i).position = grid.transform.GetChild(MyPref.getBoard()).transform.GetChild((int)puckPos[i].y).transform.position;
                             player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>().previousCount = (int)puckPos[i].y;
-                            puckSnake temp = player.myPuck1.transform.GetChild(i).GetComponent<puckSnake>();
                         }
                         else if ((int)puckPos[i].y == -2)
                         {
