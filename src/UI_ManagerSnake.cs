@@ -761,7 +761,6 @@ public class UI_ManagerSnake : MonoBehaviour{
         {
             GM.GetComponent<player_sc_Snake>().Players[index].isPlayer = true;
             GM.GetComponent<player_sc_Snake>().Players[index].isPlayable = true;
-            GM.GetComponent<player_sc_Snake>().Players[index].isPlayable = true;
             GM.GetComponent<player_sc_Snake>().Players[index].gameObject.SetActive(true);
             GM.GetComponent<player_sc_Snake>().playersAvatar[index].SetActive(true);
             GM.GetComponent<player_sc_Snake>().Players[index].INIT();
@@ -770,7 +769,6 @@ public class UI_ManagerSnake : MonoBehaviour{
             PlayerName.text = "Player 2";
             GM.GetComponent<player_sc_Snake>().Previous.Add(GM.GetComponent<player_sc_Snake>().Players[index]);
             GM.GetComponent<player_sc_Snake>().Players[others].isPlayer = true;
-            GM.GetComponent<player_sc_Snake>().Players[others].isPlayable = true;
             GM.GetComponent<player_sc_Snake>().Players[others].isPlayable = true;
             GM.GetComponent<player_sc_Snake>().Players[others].gameObject.SetActive(true);
             GM.GetComponent<player_sc_Snake>().playersAvatar[others].SetActive(true);
@@ -805,7 +803,6 @@ public class UI_ManagerSnake : MonoBehaviour{
                 GM.GetComponent<player_sc_Snake>().Players[index].name.transform.eulerAngles = Vector3.forward * 180;
             }
             GM.GetComponent<player_sc_Snake>().Players[index].isPlayer = true;
-            GM.GetComponent<player_sc_Snake>().Players[index].isPlayable = true;
             GM.GetComponent<player_sc_Snake>().Players[index].isPlayable = true;
             GM.GetComponent<player_sc_Snake>().Players[index].gameObject.SetActive(true);
             GM.GetComponent<player_sc_Snake>().playersAvatar[index].SetActive(true);

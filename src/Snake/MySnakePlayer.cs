@@ -1076,7 +1076,6 @@ namespace Snake
             if (!selectedObjScript.isOpen)
             {
                 openPuckCount++;
-                selectedObjScript.previousCount = selectedObjScript.previousCount;
                 selectedObjScript.isOpen = true;
                
             }
