@@ -186,7 +186,7 @@ public class UI_ManagerSnake : MonoBehaviour{
     public void openMode(bool isAi)
     {
         modeFromAI = isAi;
-        screenState = UI_ManagerSnake.ScreenState.ModeScreen;
+        screenState = ScreenState.ModeScreen;
         modeScreen.SetActive(true);
     }
     public void closeMode(int index)
@@ -254,7 +254,7 @@ public class UI_ManagerSnake : MonoBehaviour{
     }
 
     public void openTable() {
-        screenState = UI_ManagerSnake.ScreenState.TableScreen;
+        screenState = ScreenState.TableScreen;
         string pass = generatePasword();
         PGGameSparksManagerSnake.Instance.tableId = pass;
         tableText.text = pass;
@@ -393,41 +393,41 @@ public class UI_ManagerSnake : MonoBehaviour{
 
         switch (screenState)
         {
-            case UI_ManagerSnake.ScreenState.MainScreen:
+            case ScreenState.MainScreen:
                 if (seekingPopUp.activeSelf)
                     seekingPopUp.SetActive(false);
                 else
                     openExitDia();
                  break;
-            case UI_ManagerSnake.ScreenState.ColorScreen:
+            case ScreenState.ColorScreen:
                 closeColor();
                 break;
-            case UI_ManagerSnake.ScreenState.ModeScreen:
+            case ScreenState.ModeScreen:
                 modeScreen.SetActive(false);
-                screenState = UI_ManagerSnake.ScreenState.MainScreen;
+                screenState = ScreenState.MainScreen;
                 break;
-            case UI_ManagerSnake.ScreenState.TableScreen:
+            case ScreenState.TableScreen:
                 isTable = false;
                 table.SetActive(false);
-                screenState = UI_ManagerSnake.ScreenState.MainScreen;
+                screenState = ScreenState.MainScreen;
                 jonTableObj.SetActive(false);
                 if (seekingPopUp.activeSelf)
                     seekingPopUp.SetActive(false);
                 showIntrestitial();
                 break;
-            case UI_ManagerSnake.ScreenState.PlayerScreen:
+            case ScreenState.PlayerScreen:
                 closePlr();
                 break;
-            case UI_ManagerSnake.ScreenState.BoardScreen:
+            case ScreenState.BoardScreen:
                 closeBoard();
                 break;
-            case UI_ManagerSnake.ScreenState.SettingScreen:
+            case ScreenState.SettingScreen:
                 closeSettings();
                 break;
-            case UI_ManagerSnake.ScreenState.GamePlayScreen:
+            case ScreenState.GamePlayScreen:
                 openExitPlay();
                 break;
-            case UI_ManagerSnake.ScreenState.FeedbackScreen:
+            case ScreenState.FeedbackScreen:
                 closeFeedback();
                 break;
         }
@@ -437,7 +437,7 @@ public class UI_ManagerSnake : MonoBehaviour{
         hideBanner();
         this.MainScreen.GetComponent<MainScreenSnake>().INIT();
         this.MainScreen.SetActive(true);
-        screenState = UI_ManagerSnake.ScreenState.MainScreen;
+        screenState = ScreenState.MainScreen;
     }
     public void playWithAI()
     {
@@ -879,7 +879,7 @@ public class UI_ManagerSnake : MonoBehaviour{
             settingScreen.GetComponent<Animator>().Play("Setting", -1, 0);
             settingScreen.SetActive(true);
         }
-        screenState = UI_ManagerSnake.ScreenState.SettingScreen;
+        screenState = ScreenState.SettingScreen;
     }
     public void openSettings2()
     {
@@ -907,7 +907,7 @@ public class UI_ManagerSnake : MonoBehaviour{
     {
         soundMgr.playClick();
         chooseBoardScreen.SetActive(true);
-        screenState = UI_ManagerSnake.ScreenState.BoardScreen;
+        screenState = ScreenState.BoardScreen;
     }
     public void openFeedback()
     {
@@ -917,7 +917,7 @@ public class UI_ManagerSnake : MonoBehaviour{
 
             feedbackScreen.SetActive(true);
         }
-        screenState = UI_ManagerSnake.ScreenState.FeedbackScreen;
+        screenState = ScreenState.FeedbackScreen;
        
     }
 
@@ -926,7 +926,7 @@ public class UI_ManagerSnake : MonoBehaviour{
         soundMgr.playClick();
         feedbackT.text = string.Empty;
         feedbackScreen.SetActive(false);
-        screenState = UI_ManagerSnake.ScreenState.MainScreen;
+        screenState = ScreenState.MainScreen;
     }
     public void openExitPlay()
     {
@@ -976,7 +976,7 @@ public class UI_ManagerSnake : MonoBehaviour{
         soundMgr.playClick();
         chooseBoardScreen.SetActive(false);
         openMainscreen();
-        screenState = UI_ManagerSnake.ScreenState.MainScreen;
+        screenState = ScreenState.MainScreen;
     }
     public void closeColor()
     {

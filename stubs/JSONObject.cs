@@ -7,10 +7,7 @@ public class JSONObject
 
     JSONObject(JsonElement element) { value = element; }
 
-    public JSONObject(string str) : this(str, -2, false, false) { }
-
-    /// <summary>The extra arguments (depth limit, strictness) of the original only shape its parsing; all text is read fully here.</summary>
-    public JSONObject(string str, int maxDepth, bool storeExcessLevels, bool strict)
+    public JSONObject(string str)
     {
         if (string.IsNullOrWhiteSpace(str)) return;
         try

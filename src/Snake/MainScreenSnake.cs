@@ -113,7 +113,7 @@ using System;
         }
         private void response3()
         {
-            JSONObject jsonObject = new JSONObject(API_Manager.Results, -2, false, false);
+            JSONObject jsonObject = new JSONObject(API_Manager.Results);
             string res = jsonObject.GetField("response").ToString().Replace("\"", string.Empty);
             if (res == "1")
             {
@@ -128,7 +128,7 @@ using System;
         {
             isOnce = false;
             API_Manager.loading.SetActive(false);
-            JSONObject jsonObject = new JSONObject(API_Manager.Results, -2, false, false);
+            JSONObject jsonObject = new JSONObject(API_Manager.Results);
             string date = System.DateTime.Today.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(' ')[0];
             if (MyPref.getDate() != string.Empty)
             {

@@ -433,9 +433,7 @@ namespace Snake
                 ///if puck casted over big ladder or snake
 
                 CircleCollider2D ColliderNow = selectedpuckSnake.GetComponent<puckSnake>().circleCollider;
-                Collider2D[] hitColliders;
-
-                hitColliders = Physics2D.OverlapAreaAll(ColliderNow.bounds.min, ColliderNow.bounds.max);
+                Collider2D[] hitColliders = Physics2D.OverlapAreaAll(ColliderNow.bounds.min, ColliderNow.bounds.max);
                 for (int i = 0; i < hitColliders.Length; i++)
                 {
                     Collider2D col = hitColliders[i];
@@ -1314,9 +1312,9 @@ namespace Snake
                     // the turn.
                     case 6:
                         bool isOut = true;
-                        for (int i = 0; i < base.gameObject.transform.childCount; i++)
+                        for (int i = 0; i < transform.childCount; i++)
                         {
-                            puckSnake pk = base.gameObject.transform.GetChild(i).GetComponent<puckSnake>();
+                            puckSnake pk = transform.GetChild(i).GetComponent<puckSnake>();
                             // One piece that can still take six steps without passing its endIndex
                             // is enough to keep the 6.
                             if (pk.previousCount + count <= pk.endIndex)
@@ -1410,9 +1408,9 @@ namespace Snake
 
                     case 6:
                         bool isOut = true;
-                        for (int i = 0; i < base.gameObject.transform.childCount; i++)
+                        for (int i = 0; i < transform.childCount; i++)
                         {
-                            puckSnake pk = base.gameObject.transform.GetChild(i).GetComponent<puckSnake>();
+                            puckSnake pk = transform.GetChild(i).GetComponent<puckSnake>();
                             if (pk.previousCount + count <= pk.endIndex)
                             {
                                 isOut = false;
@@ -1500,9 +1498,9 @@ namespace Snake
 
                     case 6:
                         bool isOut = true;
-                        for (int i = 0; i < base.gameObject.transform.childCount; i++)
+                        for (int i = 0; i < transform.childCount; i++)
                         {
-                            puckSnake pk = base.gameObject.transform.GetChild(i).GetComponent<puckSnake>();
+                            puckSnake pk = transform.GetChild(i).GetComponent<puckSnake>();
                             if (pk.previousCount + count <= pk.endIndex)
                             {
                                 isOut = false;
@@ -1554,9 +1552,9 @@ namespace Snake
 
                 case 6:
                     bool isOut = true;
-                    for (int i = 0; i < base.gameObject.transform.childCount; i++)
+                    for (int i = 0; i < transform.childCount; i++)
                     {
-                        puckSnake pk = base.gameObject.transform.GetChild(i).GetComponent<puckSnake>();
+                        puckSnake pk = transform.GetChild(i).GetComponent<puckSnake>();
                         if (pk.previousCount + count <= pk.endIndex)
                         {
                             isOut = false;
@@ -1628,9 +1626,9 @@ namespace Snake
 
                 case 6:
                     bool isOut = true;
-                    for (int i = 0; i < base.gameObject.transform.childCount; i++)
+                    for (int i = 0; i < transform.childCount; i++)
                     {
-                        puckSnake pk = base.gameObject.transform.GetChild(i).GetComponent<puckSnake>();
+                        puckSnake pk = transform.GetChild(i).GetComponent<puckSnake>();
                         if (pk.previousCount + count <= pk.endIndex)
                         {
                             isOut = false;

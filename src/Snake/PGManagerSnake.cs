@@ -115,7 +115,7 @@ namespace Snake
                                 return;
                             }
                             GSEnumerable<ListGameFriendsResponse._Player> friends = response.Friends;
-                            Debug.Log(friends.Count<ListGameFriendsResponse._Player>());
+                            Debug.Log(friends.Count());
                             GSData friendsScriptData = response.ScriptData;
 
                         });

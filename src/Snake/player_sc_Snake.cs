@@ -20,7 +20,7 @@ namespace Snake
         }
 
         public playerHandle playerProgress;
-        private player_sc_Snake.playertype playerChance;
+        private playertype playerChance;
 
         public MySnakePlayer[] Players;
         public UI_ManagerSnake uiManager;
@@ -49,8 +49,8 @@ namespace Snake
         /// </summary>
         public void INIT(){
             setPlayerVisibility(startingPlayer);
-            this.playerChance = (player_sc_Snake.playertype) startingPlayer;
-            this.playerProgress = player_sc_Snake.playerHandle.strike;
+            this.playerChance = (playertype) startingPlayer;
+            this.playerProgress = playerHandle.strike;
             ludoSprite.sprite = boards[MyPref.getBoard()];
             for (int i = 0; i < 4; i++)
             {
@@ -69,28 +69,28 @@ namespace Snake
             myTimer += Time.deltaTime;
             switch (this.playerProgress)
             {
-                case player_sc_Snake.playerHandle.strike:
+                case playerHandle.strike:
                     setPlayerVisibility(index);
                     Players[index].HandleTouch();
                     Players[index].enableCollider();
                     break;
-                case player_sc_Snake.playerHandle.striking:
+                case playerHandle.striking:
                     this.dice.GetComponent<dice3D>().isAnimate =false;
                     Players[index].HandleStriking();
                     break;
-                case player_sc_Snake.playerHandle.thinking:
+                case playerHandle.thinking:
                     hidePlayerVisibility(index);
                     // Clearing the shared timer while the player is thinking keeps the 25 second
                     // timeout in Update from firing during that time.
                     PGGameSparksManagerSnake.Instance.myTimer = 0;
                     Players[index].thinking();
                     break;
-                case player_sc_Snake.playerHandle.movement:
+                case playerHandle.movement:
                     hidePlayerVisibility(index);
                     myTimer = 0;
                     Players[index].HandleMovement();
                     break;
-                case player_sc_Snake.playerHandle.colliding:
+                case playerHandle.colliding:
                     hidePlayerVisibility(index);
                     // myTimer is only reset here after it passes 4 seconds; nothing else in the
                     // colliding state reads it.
@@ -100,13 +100,12 @@ namespace Snake
                     }
                     Players[index].handleColliding();
                     break;
-                case player_sc_Snake.playerHandle.waiting:
+                case playerHandle.waiting:
                     hidePlayerVisibility(index);
 
-                    int t;
                     // The dice objects left from this turn are destroyed and the list cleared, so
                     // the next roll starts with an empty list.
-                    for (t = 0; t < Players[index].diceValues.Count;t++){
+                    for (int t = 0; t < Players[index].diceValues.Count;t++){
                         Destroy(Players[index].diceValues[t]);
                     }
                     Players[index].diceValues.Clear();
@@ -124,15 +123,15 @@ namespace Snake
                     // reaches strike.
                     if (Players[currentPeer].isPlayable == false)
                     {
-                        this.playerChance = (player_sc_Snake.playertype)currentPeer;
-                        this.playerProgress = player_sc_Snake.playerHandle.waiting;
+                        this.playerChance = (playertype)currentPeer;
+                        this.playerProgress = playerHandle.waiting;
                     }
                     else
                     {
                         if (Players[currentPeer].pottedCount >= 1)
                         {
-                            this.playerChance = (player_sc_Snake.playertype) currentPeer;
-                            this.playerProgress = player_sc_Snake.playerHandle.waiting;
+                            this.playerChance = (playertype) currentPeer;
+                            this.playerProgress = playerHandle.waiting;
                         }
                         else
                         {
@@ -275,9 +274,9 @@ namespace Snake
                                 {
                                     Handheld.Vibrate();
                                 }
-                                this.playerChance = (player_sc_Snake.playertype)currentPeer;
+                                this.playerChance = (playertype)currentPeer;
                                 setPlayerVisibility(currentPeer);
-                                this.playerProgress = player_sc_Snake.playerHandle.strike;
+                                this.playerProgress = playerHandle.strike;
                             }
                         }
                     }
@@ -569,16 +568,16 @@ namespace Snake
                     switch (this.playerChance)
                     {
 
-                        case player_sc_Snake.playertype.yellow:
+                        case playertype.yellow:
                             Handle_player(0);
                             break;
-                        case player_sc_Snake.playertype.blue:
+                        case playertype.blue:
                             Handle_player(1);
                             break;
-                        case player_sc_Snake.playertype.red:
+                        case playertype.red:
                             Handle_player(2);
                             break;
-                        case player_sc_Snake.playertype.green:
+                        case playertype.green:
                             Handle_player(3);
                             break;
                     }
@@ -694,7 +693,7 @@ namespace Snake
         /// The avatar and dice are set at once only for a seat that is not a player, then again for
         /// every seat after one second. prev starts at 1 so the first call greys seat 1's avatar.
         /// </summary>
-        System.Collections.IEnumerator showDi(int index)
+        IEnumerator showDi(int index)
         {
             
             if (!Players[index].isPlayer)
@@ -746,8 +745,8 @@ namespace Snake
             isOnceOwn = false;
             uiManager.playScreen.SetActive(true);
             setPlayerVisibility(startingPlayer);
-            this.playerChance = (player_sc_Snake.playertype)startingPlayer;
-            this.playerProgress = player_sc_Snake.playerHandle.strike;
+            this.playerChance = (playertype)startingPlayer;
+            this.playerProgress = playerHandle.strike;
             winner.Clear();
             Previous.Clear();
             gameObject.SetActive(true);
@@ -760,7 +759,7 @@ namespace Snake
                 {
                     if (Players[i].transform.GetChild(j).gameObject.GetComponent<puckSnake>().previousPos != Vector3.zero)
                     {
-                        (Players[i].transform.GetChild(j).gameObject.GetComponent<puckSnake>()).resetToOriginal();
+                        Players[i].transform.GetChild(j).gameObject.GetComponent<puckSnake>().resetToOriginal();
                     }
                     Players[i].transform.GetChild(j).gameObject.GetComponent<puckSnake>().gameObject.SetActive(true);
                 }
