@@ -1726,7 +1726,7 @@ public class UI_ManagerSnake : MonoBehaviour{
     public void showOtherProfile(int index) {
         if (isOnline)
         {
-            if (index == ((PGGameSparksManagerSnake.Instance.GetMyPeerId()==1) ? 0 : 2))
+            if (index == (PGGameSparksManagerSnake.Instance.UserIsFirstPeer ? 0 : 2))
             {
                 showProfile();
             }

@@ -335,7 +335,7 @@ namespace Snake {
             {
                 if (aliveTimer > 60 || myTimer > 60)
                 {
-                    uiManager.GM.GetComponent<player_sc_Snake>().winner.Add(uiManager.GM.GetComponent<player_sc_Snake>().Players[GetMyPeerId() != 1 ? 2 : 0]);
+                    uiManager.GM.GetComponent<player_sc_Snake>().winner.Add(uiManager.GM.GetComponent<player_sc_Snake>().Players[UserIsFirstPeer ? 0 : 2]);
                     uiManager.winnerScreen(uiManager.GM.GetComponent<player_sc_Snake>().winner);
                     myTimer = 0f;
                     aliveTimer = 0f;
@@ -580,7 +580,7 @@ namespace Snake {
                     uiManager.oppoID = _packet.Data.GetString(5u);
                     uiManager.oppoAI = _packet.Data.GetString(6u);
 
-                    if (GetMyPeerId() == 1)
+                    if (UserIsFirstPeer)
                     {
                         Logss("My color is  " + _packet.Data.GetInt(1u) + "  peer id  " + GetMyPeerId());
 
@@ -602,7 +602,7 @@ namespace Snake {
                     myTimer = 0;
                     if (_packet.Data.GetInt(1u) != GetMyPeerId() || !_packet.Data.GetInt(1u).HasValue)
                     {
-                        uiManager.GM.GetComponent<player_sc_Snake>().Players[GetMyPeerId() != 1 ? 0 : 2].onlineDiceNo((int)_packet.Data.GetInt(2u), _packet.Data.GetInt(3u).Value);
+                        uiManager.GM.GetComponent<player_sc_Snake>().Players[UserIsFirstPeer ? 2 : 0].onlineDiceNo((int)_packet.Data.GetInt(2u), _packet.Data.GetInt(3u).Value);
                     }
                     break;
 
@@ -632,7 +632,7 @@ namespace Snake {
                     uiManager.GM.GetComponent<player_sc_Snake>().setMyTurn((int)_packet.Data.GetInt(1u), turnPos, _packet.Data.GetVector2(6u).Value);
                     break;
                 case (int)OpCodes.LifeCount:
-                    uiManager.GM.GetComponent<player_sc_Snake>().Players[GetMyPeerId() != 1 ? 0 : 2].lifeOnline((int)_packet.Data.GetInt(1u));
+                    uiManager.GM.GetComponent<player_sc_Snake>().Players[UserIsFirstPeer ? 2 : 0].lifeOnline((int)_packet.Data.GetInt(1u));
                     break;
                 case (int)OpCodes.Msg:
                     uiManager.showMsg((int)_packet.Data.GetInt(1u), _packet.Data.GetString(2u));
@@ -646,11 +646,11 @@ namespace Snake {
                     uiManager.onlineWin(_packet.Data.GetString(1u), _packet.Data.GetString(2u));
                     break;
                 case (int)OpCodes.IsPuckRcvd:
-                    uiManager.GM.GetComponent<player_sc_Snake>().Players[GetMyPeerId() != 1 ? 2 : 0].isPuckRcvd = true;
-                    uiManager.GM.GetComponent<player_sc_Snake>().Players[GetMyPeerId() != 1 ? 2 : 0].resetPuck();
+                    uiManager.GM.GetComponent<player_sc_Snake>().Players[UserIsFirstPeer ? 0 : 2].isPuckRcvd = true;
+                    uiManager.GM.GetComponent<player_sc_Snake>().Players[UserIsFirstPeer ? 0 : 2].resetPuck();
                     break;
                 case (int)OpCodes.SetPuck:
-                    uiManager.GM.GetComponent<player_sc_Snake>().Players[GetMyPeerId() != 1 ? 0 : 2].onlineSetpuckSnake(_packet.Data.GetString(2u), _packet.Data.GetInt(3u).Value);
+                    uiManager.GM.GetComponent<player_sc_Snake>().Players[UserIsFirstPeer ? 2 : 0].onlineSetpuckSnake(_packet.Data.GetString(2u), _packet.Data.GetInt(3u).Value);
                     break;
             }
         }

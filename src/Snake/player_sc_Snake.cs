@@ -141,7 +141,7 @@ namespace Snake
                                     isOnce = false;
                                     // Peer ids are assumed to be 1 or 2: the turn passes to the
                                     // other id. Any other id maps to 1.
-                                    currentPeer = PGGameSparksManagerSnake.Instance.GetMyPeerId() == 1 ? 2 : 1;
+                                    currentPeer = PGGameSparksManagerSnake.Instance.UserIsFirstPeer ? 2 : 1;
                                     timer += Time.deltaTime;
                                     if (timer > 1f)
                                     {
@@ -606,7 +606,7 @@ namespace Snake
 
                 isOnce = true;
                 if(PGGameSparksManagerSnake.Instance.currentPeerr == PGGameSparksManagerSnake.Instance.GetMyPeerId()) {
-                    int currentPeer = PGGameSparksManagerSnake.Instance.GetMyPeerId() == 1 ? 2 : 1;
+                    int currentPeer = PGGameSparksManagerSnake.Instance.UserIsFirstPeer ? 2 : 1;
                     Vector3[] puckPos = new Vector3[4];
                     MySnakePlayer player = Players[0];
                     Vector2 pottedPuk = new Vector2(player.pottedCount, 0);
@@ -752,7 +752,7 @@ namespace Snake
             gameObject.SetActive(true);
             uiManager.winner.SetActive(false);
             Time.timeScale = 1;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < MaxPlayer; i++)
             {
                 Players[i].reset();
                 for (int j = 0; j < 1; j++)
