@@ -79,7 +79,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job12_TwoDevicesPlayForTheStake()
+    public void TwoDevicesPlayForTheStake()
     {
         string server = Server();
         using (Device d = new Device(server))
@@ -110,7 +110,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job13_NoOpponentGivesAGameAgainstAGuest()
+    public void NoOpponentGivesAGameAgainstAGuest()
     {
         Game g = new Game(server: Servers.Start("1.0", 3));
         g.Do("click UI_ManagerSnake.loginGuest");
@@ -131,7 +131,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job14_PrivateTable()
+    public void PrivateTable()
     {
         string server = Servers.Start("1.0", 6);
         Game g;
@@ -162,7 +162,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job15_ChatShowsOnTheOtherDevice()
+    public void ChatShowsOnTheOtherDevice()
     {
         string server = Server();
         using (Device d = new Device(server))
@@ -177,7 +177,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job19_TheOpponentsProfileDuringAGame()
+    public void TheOpponentsProfileDuringAGame()
     {
         string server = Server();
         using (Device d = new Device(server))
@@ -195,7 +195,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job16_ConnectionTrouble()
+    public void ConnectionTrouble()
     {
         string server = Server();
         using (Device d = new Device(server))
@@ -230,7 +230,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job17_LeavingAnOnlineGamePostsALoss()
+    public void LeavingAnOnlineGamePostsALoss()
     {
         string server = Server();
         using (Device d = new Device(server))
@@ -247,7 +247,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Job27_FriendsListWithASavedFacebookToken()
+    public void FriendsListWithASavedFacebookToken()
     {
         string server = Servers.Start("1.0");
         new Game(facebookUser: "Bob Roe", server: server).Do("click UI_ManagerSnake.fbLogin");

@@ -3,7 +3,7 @@ using Snake;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules of job 9, run through MySnakePlayer's own roll, choice and landing code.</summary>
+/// <summary>The rules of play, run through MySnakePlayer's own roll, choice and landing code.</summary>
 public class RulesTests
 {
     readonly Game g;
