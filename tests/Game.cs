@@ -109,6 +109,9 @@ public sealed class Game
 
     public static string TextOf(string name) { return Obj(name).GetComponent<UnityEngine.UI.Text>().text; }
 
+    /// <summary>A new guest's main screen, with the welcome gold on screen and in MyPref.</summary>
+    public static bool ShowsTheWelcomeGold() { return Active("MainScreen") && TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000; }
+
     public static T Get<T>() where T : Component
     {
         return Engine.AllObjects().Select(o => o.GetComponent<T>()).First(c => c != null);

@@ -40,7 +40,7 @@ public class OnlineTests
         d.Do("click UI_ManagerSnake.loginGuest");
         Game g = new Game(server: server);
         g.Do("click UI_ManagerSnake.loginGuest");
-        Assert.True(Until(() => Game.Active("MainScreen") && Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000, 10));
+        Assert.True(Until(Game.ShowsTheWelcomeGold, 10));
         Assert.True(Until(() => d.Shows("coinsText: 1000"), 20), d.Log);
         return g;
     }
@@ -114,7 +114,7 @@ public class OnlineTests
     {
         Game g = new Game(server: Servers.Start("1.0", 3));
         g.Do("click UI_ManagerSnake.loginGuest");
-        Assert.True(Until(() => Game.Active("MainScreen") && Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000, 10));
+        Assert.True(Until(Game.ShowsTheWelcomeGold, 10));
         g.Do("click UI_ManagerSnake.openBet", "click UI_ManagerSnake.onlinePl");
         Assert.True(Game.Active("seekingPopUp"));
         Assert.True(Until(() => Game.Active("playScreen"), 10));

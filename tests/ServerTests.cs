@@ -11,7 +11,7 @@ public class ServerTests
     {
         Game g = new Game(prefs, server: server);
         g.Do("click UI_ManagerSnake.loginGuest");
-        Assert.True(g.Network(() => Game.Active("MainScreen") && Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000 && !Game.Active("loading")), g.Show());
+        Assert.True(g.Network(() => Game.ShowsTheWelcomeGold() && !Game.Active("loading")), g.Show());
         return g;
     }
 
@@ -32,7 +32,7 @@ public class ServerTests
         Assert.True(g.Network(() => Game.Active("MainScreen") && Game.TextOf("countryText") == "France"), g.Show());
         Assert.Equal("Guest_" + MyPref.getPlayerID(), Game.TextOf("nameText"));
         Assert.EndsWith("/flags/France.png", MyPref.getFlagURL());
-        Assert.True(g.Network(() => Game.TextOf("coinsText") == "1000" && MyPref.getCoins() == 1000), g.Show());
+        Assert.True(g.Network(Game.ShowsTheWelcomeGold), g.Show());
         Assert.Equal(1000, Gold(g));
         g.NoErrors();
 
